@@ -1,0 +1,26 @@
+using System.IO;
+
+namespace Jalterex.Json
+{
+    internal sealed class JsonBoolean : JsonValue
+    {
+        private bool _value;
+
+        public JsonBoolean(bool value)
+        {
+            _value = value;
+        }
+
+        public override void Save(TextWriter writer)
+        {
+            string text = ToJsonString(_value);
+            writer.Write(text);
+        }
+
+        public static string ToJsonString(bool value)
+        {
+            // bool.ToString gives "True" or "False", but JSON needs lowercase true and false.
+            return value.ToString().ToLowerInvariant();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.IO;
+
+namespace Jalterex.Json
+{
+	internal sealed class JsonString : JsonValue
+	{
+		private string _value;
+
+		public JsonString(string value)
+		{
+			_value = value;
+		}
+
+		public override void Save(TextWriter writer)
+		{
+			string escaped = ToJsonString(_value);
+			writer.Write(escaped);
+		}
+
+		public static string ToJsonString(string value)
+		{
+			// A null value throws here.
+			char[] chars = value.ToCharArray();
+			List<string> escaped = new List<string>();
+			foreach (char c in chars)
+			{
+				// Backslash, quote, comma and slash get a backslash before them, and the listed
+				// control characters get their short escapes.
+				if (c == '\b') escaped.Add(@"\b");
+				else if (c == '\t') escaped.Add(@"\t");
+				else if (c == '\n') escaped.Add(@"\n");
+				else if (c == '\f') escaped.Add(@"\f");
+				else if (c == '\r') escaped.Add(@"\r");
+				else if (c == '\"') escaped.Add(@"\" + c);
+				else if (c == ',') escaped.Add(@"\" + c);
+				else if (c == '/') escaped.Add(@"\" + c);
+				else if (c == '\\') escaped.Add(@"\" + c);
+				else if (c > 0x1F) escaped.Add(c.ToString());
+			}
+
+			return "\"" + string.Join("", escaped.ToArray()) + "\"";
+		}
+	}
+}

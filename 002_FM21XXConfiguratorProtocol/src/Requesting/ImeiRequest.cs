@@ -1,0 +1,21 @@
+namespace FM21XXConfigurator.Protocol.Requesting
+{
+    using System;
+
+    internal class ImeiRequest : IRequestPacket
+    {
+        #region IRequestPacket Members
+
+        public string Request
+        {
+            get
+            {
+                // Asks the device for its IMEI. The packet is the text ".imei" followed by the end
+                // token.
+                var request = String.Format(Globalization.FormatProvider, ".imei{0}", Constants.RequestPacketEndToken);
+                return request;
+            }
+        }
+        #endregion
+    }
+}

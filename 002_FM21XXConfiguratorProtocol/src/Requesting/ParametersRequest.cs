@@ -1,0 +1,18 @@
+namespace FM21XXConfigurator.Protocol.Requesting
+{
+    using System;
+
+    public class ParametersRequest : IRequestPacket
+    {
+        public string Request
+        {
+            get
+            {
+                // Each call builds a new get_param command string ending with the request end
+                // token.
+                var request = String.Format(Globalization.FormatProvider, "S:get_param{0}", Constants.RequestPacketEndToken);
+                return request;
+            }
+        }
+    }
+}
