@@ -42,6 +42,11 @@ namespace Jalterex.CoreDbObject
                 return _transaction;
             }
         }
+
+        IDbTransaction IDbTran.NativeTransaction
+        {
+            get { return _transaction; }
+        }
         #region IDbTran Members
 
         /// <summary>

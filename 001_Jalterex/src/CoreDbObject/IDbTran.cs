@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 
 namespace Jalterex.CoreDbObject
 {
@@ -32,5 +33,10 @@ namespace Jalterex.CoreDbObject
         /// Check if DB-object participat in the DB-layer transaction scope
         /// </summary>
         bool Contain(IDbObject dbObj);
+
+        /// <summary>
+        /// The wrapped ADO.NET transaction that the DB-objects in the scope run their commands in.
+        /// </summary>
+        IDbTransaction NativeTransaction { get; }
     }
 }

@@ -35,7 +35,7 @@ namespace Jalterex.GeoJSON
             }
         }
 
-        public Jalterex.Gps.Point Center
+        public Point Center
         {
             get
             {

@@ -64,8 +64,8 @@ namespace Jalterex.Globalization
         /// </summary>
         public double KmFromDisplayUnits( double du )
         {
-            if( ( measurementSystem == MeasurementSystem.Imperial ) ||
-                ( measurementSystem == MeasurementSystem.ImperialUS ) )
+            // ImperialUS keeps kilometres, as DisplayUnitsFromKm does.
+            if( measurementSystem == MeasurementSystem.Imperial )
                 return UnitsConverter.KmFromMi( du );
             return du;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using Jalterex.Reflection;
 
 namespace Jalterex.Globalization
 {
@@ -63,10 +62,10 @@ namespace Jalterex.Globalization
 			metricImperialUnitsConvertions[Units.Gal] = new UnitsConvertionDescription(Units.Gal, Units.L, LFromGal);
 			metricImperialUnitsConvertions[Units.Lp100km] = new UnitsConvertionDescription(Units.Lp100km, Units.Mpg, MpgFromLp100Km);
 			metricImperialUnitsConvertions[Units.Mpg] = new UnitsConvertionDescription(Units.Mpg, Units.Lp100km, Lp100KmFromMpg);
-			metricImperialUnitsConvertions[Units.LUS] = new UnitsConvertionDescription(Units.L, Units.GalUS, GalFromL_US);
+			metricImperialUnitsConvertions[Units.LUS] = new UnitsConvertionDescription(Units.LUS, Units.GalUS, GalFromL_US);
 			metricImperialUnitsConvertions[Units.GalUS] = new UnitsConvertionDescription(Units.GalUS, Units.L, LFromGal_US);
-			metricImperialUnitsConvertions[Units.Lp100kmUS] = new UnitsConvertionDescription(Units.Lp100km, Units.Mpg, MpgFromLp100Km_US);
-			metricImperialUnitsConvertions[Units.MpgUS] = new UnitsConvertionDescription(Units.Mpg, Units.Lp100km, Lp100KmFromMpg_US);
+			metricImperialUnitsConvertions[Units.Lp100kmUS] = new UnitsConvertionDescription(Units.Lp100kmUS, Units.MpgUS, MpgFromLp100Km_US);
+			metricImperialUnitsConvertions[Units.MpgUS] = new UnitsConvertionDescription(Units.MpgUS, Units.Lp100kmUS, Lp100KmFromMpg_US);
 		}
 
 		/// <summary>

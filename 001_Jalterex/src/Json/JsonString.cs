@@ -25,15 +25,14 @@ namespace Jalterex.Json
 			List<string> escaped = new List<string>();
 			foreach (char c in chars)
 			{
-				// Backslash, quote, comma and slash get a backslash before them, and the listed
-				// control characters get their short escapes.
+				// Backslash, quote and slash get a backslash before them, and the listed control
+				// characters get their short escapes.
 				if (c == '\b') escaped.Add(@"\b");
 				else if (c == '\t') escaped.Add(@"\t");
 				else if (c == '\n') escaped.Add(@"\n");
 				else if (c == '\f') escaped.Add(@"\f");
 				else if (c == '\r') escaped.Add(@"\r");
 				else if (c == '\"') escaped.Add(@"\" + c);
-				else if (c == ',') escaped.Add(@"\" + c);
 				else if (c == '/') escaped.Add(@"\" + c);
 				else if (c == '\\') escaped.Add(@"\" + c);
 				else if (c > 0x1F) escaped.Add(c.ToString());

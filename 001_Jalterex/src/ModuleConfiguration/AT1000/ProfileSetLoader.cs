@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Reflection;
-using Jalterex.Reflection;
 using Jalterex.Utils;
 
 namespace Jalterex.ModuleConfiguration.AT1000

@@ -1,0 +1,9 @@
+namespace Jalterex.GeoJSON
+{
+    /// <summary>
+    /// Marks the GeoJSON objects that can stand as a feature's geometry.
+    /// </summary>
+    public interface IGeometryObj
+    {
+    }
+}

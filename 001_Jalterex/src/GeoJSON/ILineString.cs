@@ -1,0 +1,7 @@
+namespace Jalterex.GeoJSON
+{
+    public interface ILineString : IGeometryObj, IGeoJsonObj
+    {
+        double[][] coordinates { get; }
+    }
+}

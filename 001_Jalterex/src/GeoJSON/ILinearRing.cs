@@ -1,0 +1,6 @@
+namespace Jalterex.GeoJSON
+{
+    public interface ILinearRing : ILineString
+    {
+    }
+}
