@@ -153,7 +153,7 @@ namespace Jalterex.SMS.Pdu.Times
             byte polarity = (byte)(b & 0x08);
             b -= polarity;
 
-            return (byte)((((data[6] & 0xf0) >> 4) + (data[6] & 0x0f) * 10) *
+            return (byte)((((b & 0xf0) >> 4) + (b & 0x0f) * 10) *
                             ((polarity == 0) ? 1 : -1));
         }
 
