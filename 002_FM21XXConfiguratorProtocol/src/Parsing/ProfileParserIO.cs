@@ -34,9 +34,9 @@ namespace FM21XXConfigurator.Protocol.Parsing
             if (match.Success)
             {
                 ((Profile.IODataTable)profile.IO).Clear();
-                // A match yields 90 fields, so index steps by 6 over 15 records. With no trailing
-                // comma, index+5 stays in range.
-                var ioArray = match.Groups["data"].Value.Split(new[] {','});
+                // A match yields 90 fields, so index steps by 6 over 15 records. The comma the
+                // pattern allows after the last record is dropped, so index+5 stays in range.
+                var ioArray = match.Groups["data"].Value.TrimEnd(',').Split(new[] {','});
                 for (var index = 0; index < ioArray.Length; index += 6)
                 {
                     var ioRow = profile.IO.NewIORow();
