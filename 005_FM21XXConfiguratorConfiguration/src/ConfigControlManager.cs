@@ -44,11 +44,11 @@ namespace FM21XXConfigurator.Configuration
         public Control GetControl(string qualifiedTypeName)
         {
             ProfileSectionControl control;
-            if (!_controls.TryGetValue(qualifiedTypeName, out control))
+            if (!_controls.TryGetValue(qualifiedTypeName, out control) || control.IsDisposed)
             {
                 control = (ProfileSectionControl)Activator.CreateInstance(Type.GetType(qualifiedTypeName, true));
                 control.SetProfile(_profile);
-                _controls.Add(qualifiedTypeName, control);
+                _controls[qualifiedTypeName] = control;
             }
             return control;
         }

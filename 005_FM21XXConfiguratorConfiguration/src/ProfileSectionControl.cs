@@ -21,7 +21,8 @@ namespace FM21XXConfigurator.Configuration
                 AllowUserToAddRows = false,
                 AllowUserToDeleteRows = false,
                 AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells,
-                Name = "grid"
+                Name = "grid",
+                DataSource = Binding
             };
             Grid.DataBindingComplete += (s, e) =>
             {
@@ -43,10 +44,15 @@ namespace FM21XXConfigurator.Configuration
         public virtual void SetProfile(Profile profile)
         {
             _profile = profile;
-            Grid.DataSource = null;
-            Binding.DataMember = string.Empty;
-            Binding.DataSource = profile == null ? null : profile.Tables[_table];
-            Grid.DataSource = Binding;
+            // While dropped, the grid keeps what it shows but hears nothing of the table being
+            // refilled; it is rebound to the new table in one step.
+            Binding.RaiseListChangedEvents = profile != null;
+            if (profile != null)
+            {
+                Grid.DataSource = null;
+                Binding.DataSource = profile.Tables[_table];
+                Grid.DataSource = Binding;
+            }
         }
 
         public void CommitData()

@@ -1,0 +1,213 @@
+extern alias standin;
+
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using FM21XXConfigurator;
+using Xunit;
+using Device = standin::FM21XXConfigurator.DeviceStandIn.Device;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests.Program
+{
+    /// <summary>
+    /// The device stand-in on one end of a socat pseudo-terminal pair; the program's end is linked
+    /// as /dev/ttyUSB-fm..., where the serial port list finds it.
+    /// </summary>
+    public sealed class DeviceLink : IDisposable
+    {
+        private readonly Process _socat;
+        private readonly FileStream _stream;
+        private readonly string _deviceEnd;
+
+        public DeviceLink(bool serve = true)
+        {
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+            PortName = "/dev/ttyUSB-fm" + id;
+            _deviceEnd = Path.Combine(Path.GetTempPath(), "fm-device-" + id);
+            _socat = Process.Start(new ProcessStartInfo("socat", string.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}", PortName, _deviceEnd)) { UseShellExecute = false });
+            for (int i = 0; i < 100 && !(File.Exists(PortName) && File.Exists(_deviceEnd)); i++)
+                Thread.Sleep(50);
+            Device = new Device();
+            _stream = new FileStream(_deviceEnd, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+            if (serve)
+                new Thread(() => { try { Device.Serve(_stream); } catch (IOException) { } }) { IsBackground = true }.Start();
+        }
+
+        public string PortName { get; private set; }
+
+        public Device Device { get; private set; }
+
+        public void Dispose()
+        {
+            FM21XXConfigurator.Protocol.GpsSerialPort.Instance.Close();
+            try { _socat.Kill(); } catch (InvalidOperationException) { }
+            _socat.WaitForExit();
+            _stream.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The main window, driven as a user would. Every window of the test run lives on one UI thread,
+    /// as in the program.
+    /// </summary>
+    public sealed class Ui : IDisposable
+    {
+        private static Control marshal;
+        private MainForm _form;
+
+        /// <param name="waitShown">False when a message is expected before the window shows.</param>
+        public Ui(bool waitShown = true)
+        {
+            if (marshal == null)
+            {
+                ManualResetEvent ready = new ManualResetEvent(false);
+                Thread thread = new Thread(() =>
+                {
+                    marshal = new Control();
+                    marshal.CreateControl();
+                    ready.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.WaitOne();
+            }
+            ManualResetEvent shown = new ManualResetEvent(false);
+            ManualResetEvent created = new ManualResetEvent(false);
+            marshal.BeginInvoke(new MethodInvoker(() =>
+            {
+                _form = new MainForm();
+                _form.HandleCreated += (s, e) => created.Set();
+                _form.Shown += (s, e) => shown.Set();
+                _form.Show();
+            }));
+            Assert.True((waitShown ? shown : created).WaitOne(30000), "main window shown");
+        }
+
+        public MainForm Form
+        {
+            get { return _form; }
+        }
+
+        public T Do<T>(Func<T> action)
+        {
+            return (T)marshal.Invoke(action);
+        }
+
+        public void Do(Action action)
+        {
+            marshal.Invoke(action);
+        }
+
+        public T Field<T>(string name)
+        {
+            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_form);
+        }
+
+        /// <summary>Clicks a menu item or button without waiting, as a dialog may open.</summary>
+        public void Click(string itemField)
+        {
+            ToolStripItem item = Field<ToolStripItem>(itemField);
+            marshal.BeginInvoke(new MethodInvoker(item.PerformClick));
+        }
+
+        /// <summary>Calls a handler of the window (for items that are hidden) without waiting.</summary>
+        public void Handle(string handler)
+        {
+            MethodInfo method = typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
+            marshal.BeginInvoke(new MethodInvoker(() => method.Invoke(_form, new object[] { this, EventArgs.Empty })));
+        }
+
+        public Form WaitForForm(Func<Form, bool> match)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                Form found = Do(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f)));
+                if (found != null)
+                    return found;
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException("No such window appeared.");
+        }
+
+        public void WaitUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 300 && !Do(condition); i++)
+                Thread.Sleep(50);
+            Assert.True(Do(condition));
+        }
+
+        public T WaitForForm<T>() where T : Form
+        {
+            return (T)WaitForForm(f => f is T);
+        }
+
+        /// <summary>Waits for a message box, closes it and returns its text.</summary>
+        public string CloseMessageBox()
+        {
+            Form box = WaitForForm(f => f.GetType().Name == "MessageBoxForm");
+            string text = Do(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            Button ok = Do(() => ((Button[])box.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box))[0]);
+            marshal.BeginInvoke(new MethodInvoker(ok.PerformClick));
+            for (int i = 0; i < 200 && Do(() => box.Visible); i++)
+                Thread.Sleep(50);
+            return text;
+        }
+
+        public void Close(Form form)
+        {
+            marshal.BeginInvoke(new MethodInvoker(form.Close));
+            for (int i = 0; i < 200 && Do(() => form.Visible); i++)
+                Thread.Sleep(50);
+        }
+
+        /// <summary>Waits for the open or save file dialog, types the path in it and confirms.</summary>
+        public void ChooseFile(string path)
+        {
+            Form dialog = WaitForForm(f => f.GetType().Name == "DialogForm");
+            Do(() =>
+            {
+                ComboBox name = All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                name.Text = path;
+                All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+            });
+        }
+
+        public static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in All(child))
+                    yield return grandChild;
+            }
+        }
+
+        public void Dispose()
+        {
+            // The port outlives the window: its handlers go with the window.
+            foreach (FieldInfo handler in typeof(FM21XXConfigurator.Protocol.GpsSerialPort).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                handler.SetValue(FM21XXConfigurator.Protocol.GpsSerialPort.Instance, null);
+            if (!Do(() => _form.IsDisposed))
+                marshal.BeginInvoke(new MethodInvoker(_form.Close));
+            Assert.True(WaitClosed(), "main window closed");
+            // So do the config controls, made on the window's thread.
+            ((System.Collections.IDictionary)typeof(FM21XXConfigurator.Configuration.ConfigControlManager).GetField("_controls", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(FM21XXConfigurator.Configuration.ConfigControlManager.Instance)).Clear();
+        }
+
+        /// <summary>Waits for the window to close and its message loop to end.</summary>
+        public bool WaitClosed()
+        {
+            for (int i = 0; i < 300 && !Do(() => _form.IsDisposed); i++)
+                Thread.Sleep(50);
+            return Do(() => _form.IsDisposed);
+        }
+    }
+}

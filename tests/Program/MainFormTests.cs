@@ -1,0 +1,195 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FM21XXConfigurator;
+using FM21XXConfigurator.Common;
+using FM21XXConfigurator.Configuration;
+using FM21XXConfigurator.Protocol;
+using Xunit;
+
+namespace Tests.Program
+{
+    public class MainFormTests
+    {
+        private static Profile ShownProfile(Ui ui)
+        {
+            return ui.Field<Profile>("_profile");
+        }
+
+        private static string TempFile(string text = null)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            if (text != null)
+                File.WriteAllText(file, text);
+            return file;
+        }
+
+        [Fact]
+        public void StartsWithTitleVersionDefaultProfileAndPages()
+        {
+            using (Ui ui = new Ui())
+            {
+                Assert.Equal("FM21XX Configurator, Version 2.1.3.0", ui.Do(() => ui.Form.Text));
+                ListBox navigation = ui.Field<ListBox>("navigationListBox");
+                Assert.Equal(6, ui.Do(() => navigation.Items.Count));
+                Panel panel = ui.Field<Panel>("mainPanel");
+                DataGridView grid = ui.Do(() => ((ProfileSectionControl)panel.Controls[0]).Grid);
+                Assert.Equal(60, ui.Do(() => grid.Rows[0].Cells["SendPeriod"].Value));
+                Assert.Equal(ProfileSourceType.File, ui.Do(() => ui.Field<ProfileInfoPanelUserControl>("profileInfoPanelUserControl").Source));
+            }
+        }
+
+        [Fact]
+        public void SwitchingPagesAndEditingAValueChangesTheProfile()
+        {
+            using (Ui ui = new Ui())
+            {
+                ListBox navigation = ui.Field<ListBox>("navigationListBox");
+                Panel panel = ui.Field<Panel>("mainPanel");
+                ui.Do(() => navigation.SelectedIndex = 1);
+                GsmConfigControl gsm = ui.Do(() => (GsmConfigControl)panel.Controls[0]);
+                ui.Do(() =>
+                {
+                    gsm.Grid.CurrentCell = gsm.Grid.Rows[0].Cells["Gsm"];
+                    gsm.Grid.BeginEdit(true);
+                    gsm.Grid.EditingControl.Text = "web.apn";
+                    ConfigControlManager.Instance.CommitData();
+                });
+                Assert.Equal("web.apn", ui.Do(() => ShownProfile(ui).Gsm.Rows[0]["Gsm"]));
+            }
+        }
+
+        [Fact]
+        public void SavedProfileLoadsBackTheSame()
+        {
+            string file = TempFile();
+            using (Ui ui = new Ui())
+            {
+                ui.Do(() => ShownProfile(ui).Operator.Rows[0]["SendPeriod"] = 90);
+                ui.Click("saveProfileToFileToolStripMenuItem");
+                ui.ChooseFile(file);
+                ui.WaitUntil(() => ui.Field<InfoToolStripStatusLabel>("mainToolStripStatusLabel").Text == "Profile saved.");
+                ui.Do(() => ShownProfile(ui).Operator.Rows[0]["SendPeriod"] = 30);
+                ui.Click("loadProfileFromFileToolStripButton");
+                ui.ChooseFile(file);
+                ui.WaitUntil(() => (int)ShownProfile(ui).Operator.Rows[0]["SendPeriod"] == 90);
+                Profile saved = ui.Do(() => ShownProfile(ui));
+                using (ProfileReader reader = new ProfileReader())
+                {
+                    Assert.Equal(ProfileReaderResult.Success, reader.ReadFile(file));
+                    string differences;
+                    Assert.True(reader.Profile.Equals_ShowsError(saved, out differences), differences);
+                }
+            }
+        }
+
+        [Fact]
+        public void AFileThatIsNotAProfileIsReportedAndThePreviousProfileKept()
+        {
+            string file = TempFile("<Settings><A>1</A></Settings>");
+            using (Ui ui = new Ui())
+            {
+                ui.Do(() => ShownProfile(ui).Gsm.Rows[0]["Gsm"] = "kept");
+                ui.Click("loadProfileFromFileToolStripMenuItem");
+                ui.ChooseFile(file);
+                Assert.Equal("File " + Path.GetFileName(file) + " is not a profile.", ui.CloseMessageBox());
+                ui.WaitUntil(() => "kept".Equals(ShownProfile(ui).Gsm.Rows[0]["Gsm"]));
+                Assert.Equal(ProfileSourceType.File, ui.Do(() => ui.Field<ProfileInfoPanelUserControl>("profileInfoPanelUserControl").Source));
+            }
+        }
+
+        [Fact]
+        public void WithoutAProfileSavingSaysSo()
+        {
+            File.WriteAllText(Constants.DefaultProfilePath, "<Profile />");
+            try
+            {
+                using (Ui ui = new Ui(false))
+                {
+                    Assert.Equal("File default.xml is a profile file but holds no profile.", ui.CloseMessageBox());
+                    ui.Click("saveProfileToFileToolStripButton");
+                    Assert.Equal("No profile is loaded.", ui.CloseMessageBox());
+                }
+            }
+            finally
+            {
+                File.Delete(Constants.DefaultProfilePath);
+            }
+        }
+
+        [Fact]
+        public void LoadDefaultProfileWritesTheDefaultFileWhenItIsMissing()
+        {
+            using (Ui ui = new Ui())
+            {
+                File.Delete(Constants.DefaultProfilePath);
+                ui.Do(() => ShownProfile(ui).Operator.Rows[0]["SendPeriod"] = 5);
+                ui.Click("loadDefaultProfileToolStripMenuItem");
+                ui.WaitUntil(() => (int)ShownProfile(ui).Operator.Rows[0]["SendPeriod"] == 60);
+                Assert.True(File.Exists(Constants.DefaultProfilePath));
+            }
+        }
+
+        [Fact]
+        public void WindowSizeAndPlaceAreKeptForTheNextStartAndExitCloses()
+        {
+            using (Ui ui = new Ui())
+            {
+                ui.Do(() => ui.Form.Bounds = new Rectangle(40, 30, 700, 500));
+                Assert.Equal(700, ui.Do(() => FM21XXConfigurator.Properties.Settings.Default.MainFormWidth));
+                ui.Click("exitToolStripMenuItem");
+                Assert.True(ui.WaitClosed());
+            }
+            FM21XXConfigurator.Properties.Settings.Default.Reload();
+            Assert.Equal(new Size(700, 500), new Size(FM21XXConfigurator.Properties.Settings.Default.MainFormWidth, FM21XXConfigurator.Properties.Settings.Default.MainFormHeight));
+            using (Ui ui = new Ui())
+            {
+                Assert.Equal(new Point(40, 30), ui.Do(() => ui.Form.Location));
+            }
+        }
+    }
+
+    public class ProfileTests
+    {
+        private static string Write(string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            File.WriteAllText(file, text);
+            return file;
+        }
+
+        [Fact]
+        public void ReaderTellsProfilesEmptyProfilesAndOtherFilesApart()
+        {
+            using (ProfileReader reader = new ProfileReader())
+            {
+                Assert.Equal(ProfileReaderResult.Success, reader.ReadFile(Write("<Profile><Operator><ProfileId>1</ProfileId><SendPeriod>7</SendPeriod></Operator></Profile>")));
+                Assert.Equal(7, reader.Profile.Operator.Rows[0]["SendPeriod"]);
+                Assert.Equal(ProfileReaderResult.ValidWithoutData, reader.ReadFile(Write("<Profile></Profile>")));
+                Assert.Equal(ProfileReaderResult.InvalidFile, reader.ReadFile(Write("<Other />")));
+                Assert.Equal(ProfileReaderResult.InvalidFile, reader.ReadFile(Write("not xml")));
+                Assert.Equal(ProfileReaderResult.InvalidFile, reader.ReadFile(Write("<Profile><Operator><SendPeriod>x</SendPeriod></Operator></Profile>")));
+                Assert.Throws<ArgumentException>(() => reader.ReadFile(Write("") + ".missing"));
+            }
+        }
+
+        [Fact]
+        public void EqualsShowsErrorListsEachDifferingValue()
+        {
+            Profile profile = new Profile();
+            profile.Operator.Rows.Add(profile.Operator.NewRow());
+            Profile copy = (Profile)profile.Copy();
+            string differences;
+            Assert.True(profile.Equals_ShowsError(copy, out differences));
+            Assert.Equal("", differences);
+            copy.Operator.Rows[0]["TimeStep"] = 3;
+            copy.Gsm.Rows.Add(copy.Gsm.NewRow());
+            Assert.False(profile.Equals_ShowsError(copy, out differences));
+            Assert.Contains("Operator.TimeStep[0]: 0 / 3", differences);
+            Assert.Contains("Gsm: 0 rows / 1 rows", differences);
+        }
+    }
+}
