@@ -44,7 +44,8 @@ namespace FM21XXConfigurator.DeviceStandIn
         public string FirmwareVersion { get; set; }
         /// <summary>The global parameters as the wire carries them.</summary>
         public string Parameters { get; set; }
-        /// <summary>When set, every write is answered as rejected with this text and nothing is stored.</summary>
+        /// <summary>When set, writes of this section ("Parameters" for the global parameters) are
+        /// answered as rejected and not stored.</summary>
         public string RejectWrites { get; set; }
         /// <summary>When set, a written section is stored with "1" added to its last value.</summary>
         public bool StoreAltered { get; set; }
@@ -88,7 +89,7 @@ namespace FM21XXConfigurator.DeviceStandIn
             if (request == "S:get_param")
                 return Constants.ParametersReply + Parameters;
             if (request.StartsWith(Constants.ParametersSet, StringComparison.Ordinal))
-                return "S:" + Store(request.Substring(Constants.ParametersSet.Length), value => Parameters = value);
+                return "S:" + Store("Parameters", request.Substring(Constants.ParametersSet.Length), value => Parameters = value);
             if (request.StartsWith(Constants.FlashSelect, StringComparison.Ordinal))
             {
                 int flash;
@@ -110,25 +111,26 @@ namespace FM21XXConfigurator.DeviceStandIn
                 if (parts.Length != 2 || !_flashes[_flash].ContainsKey(parts[0]))
                     return null;
                 Dictionary<string, string> flash = _flashes[_flash];
-                return Constants.SectionReply + Store(parts[1], value => flash[parts[0]] = value);
+                return Constants.SectionReply + Store(parts[0], parts[1], value => flash[parts[0]] = value);
             }
             return null;
         }
 
-        private string Store(string values, Action<string> store)
+        private string Store(string section, string values, Action<string> store)
         {
-            if (RejectWrites != null)
-                return Constants.Rejected + RejectWrites;
+            if (RejectWrites == section)
+                return Constants.Rejected + section + ": value out of range";
             store(StoreAltered ? values + "1" : values);
             return Constants.Accepted;
         }
 
-        /// <summary>Answers requests from the stream until it ends.</summary>
-        public void Serve(Stream stream)
+        /// <summary>Answers requests from the input until it ends. (Input and output are separate
+        /// streams: Mono's FileStream writes back what it had read ahead when one stream does both.)</summary>
+        public void Serve(Stream input, Stream output)
         {
             StringBuilder line = new StringBuilder();
             int b;
-            while ((b = stream.ReadByte()) >= 0)
+            while ((b = input.ReadByte()) >= 0)
             {
                 if (b != Constants.RequestPacketEndToken[0])
                 {
@@ -139,14 +141,14 @@ namespace FM21XXConfigurator.DeviceStandIn
                 line.Length = 0;
                 string reply;
                 if (_bootMode && request.StartsWith(Constants.FileStart, StringComparison.Ordinal))
-                    reply = ReceiveFile(stream, int.Parse(request.Substring(Constants.FileStart.Length), CultureInfo.InvariantCulture));
+                    reply = ReceiveFile(input, int.Parse(request.Substring(Constants.FileStart.Length), CultureInfo.InvariantCulture));
                 else
                     reply = Handle(request);
                 if (reply != null)
                 {
                     byte[] bytes = Encoding.UTF8.GetBytes(reply + Constants.ResponsePacketEndToken);
-                    stream.Write(bytes, 0, bytes.Length);
-                    stream.Flush();
+                    output.Write(bytes, 0, bytes.Length);
+                    output.Flush();
                 }
             }
         }
@@ -178,8 +180,9 @@ namespace FM21XXConfigurator.DeviceStandIn
             Device device = new Device();
             if (args.Length >= 3 && args[1] == "--code-version")
                 device.CodeVersion = args[2];
-            using (FileStream stream = new FileStream(args[0], FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
-                device.Serve(stream);
+            using (FileStream input = new FileStream(args[0], FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+            using (FileStream output = new FileStream(args[0], FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+                device.Serve(input, output);
         }
     }
 }

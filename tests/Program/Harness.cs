@@ -22,7 +22,8 @@ namespace Tests.Program
     public sealed class DeviceLink : IDisposable
     {
         private readonly Process _socat;
-        private readonly FileStream _stream;
+        private readonly FileStream _input;
+        private readonly FileStream _output;
         private readonly string _deviceEnd;
 
         public DeviceLink(bool serve = true)
@@ -34,9 +35,10 @@ namespace Tests.Program
             for (int i = 0; i < 100 && !(File.Exists(PortName) && File.Exists(_deviceEnd)); i++)
                 Thread.Sleep(50);
             Device = new Device();
-            _stream = new FileStream(_deviceEnd, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+            _input = new FileStream(_deviceEnd, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+            _output = new FileStream(_deviceEnd, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
             if (serve)
-                new Thread(() => { try { Device.Serve(_stream); } catch (IOException) { } }) { IsBackground = true }.Start();
+                new Thread(() => { try { Device.Serve(_input, _output); } catch (IOException) { } }) { IsBackground = true }.Start();
         }
 
         public string PortName { get; private set; }
@@ -48,7 +50,8 @@ namespace Tests.Program
             FM21XXConfigurator.Protocol.GpsSerialPort.Instance.Close();
             try { _socat.Kill(); } catch (InvalidOperationException) { }
             _socat.WaitForExit();
-            _stream.Dispose();
+            _input.Dispose();
+            _output.Dispose();
         }
     }
 
@@ -117,6 +120,12 @@ namespace Tests.Program
             marshal.BeginInvoke(new MethodInvoker(item.PerformClick));
         }
 
+        /// <summary>Presses a button of any window without waiting, as a dialog may open.</summary>
+        public void Press(Button button)
+        {
+            marshal.BeginInvoke(new MethodInvoker(button.PerformClick));
+        }
+
         /// <summary>Calls a handler of the window (for items that are hidden) without waiting.</summary>
         public void Handle(string handler)
         {
@@ -133,14 +142,22 @@ namespace Tests.Program
                     return found;
                 Thread.Sleep(50);
             }
-            throw new TimeoutException("No such window appeared.");
+            throw new TimeoutException("No such window appeared. " + OpenWindows());
+        }
+
+        /// <summary>The windows shown, with a message box's text, for a failure's message.</summary>
+        public string OpenWindows()
+        {
+            return "Open: " + Do(() => string.Join("; ", Application.OpenForms.Cast<Form>().Where(f => f.Visible)
+                .Select(f => f.GetType().Name + " " + (f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance) == null ? f.Text
+                    : (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)))));
         }
 
         public void WaitUntil(Func<bool> condition)
         {
             for (int i = 0; i < 300 && !Do(condition); i++)
                 Thread.Sleep(50);
-            Assert.True(Do(condition));
+            Assert.True(Do(condition), "Condition not met. " + OpenWindows() + "; status: " + Do(() => Form.IsDisposed ? "" : ((ToolStripItem)typeof(MainForm).GetField("mainToolStripStatusLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form)).Text));
         }
 
         public T WaitForForm<T>() where T : Form
@@ -168,15 +185,17 @@ namespace Tests.Program
         }
 
         /// <summary>Waits for the open or save file dialog, types the path in it and confirms.</summary>
-        public void ChooseFile(string path)
+        public void ChooseFile(string path, string title)
         {
-            Form dialog = WaitForForm(f => f.GetType().Name == "DialogForm");
+            Form dialog = WaitForForm(f => f.GetType().Name == "DialogForm" && f.Text == title);
             Do(() =>
             {
                 ComboBox name = All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
                 name.Text = path;
                 All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
             });
+            for (int i = 0; i < 200 && Do(() => dialog.Visible); i++)
+                Thread.Sleep(50);
         }
 
         public static System.Collections.Generic.IEnumerable<Control> All(Control parent)
@@ -196,7 +215,12 @@ namespace Tests.Program
                 handler.SetValue(FM21XXConfigurator.Protocol.GpsSerialPort.Instance, null);
             if (!Do(() => _form.IsDisposed))
                 marshal.BeginInvoke(new MethodInvoker(_form.Close));
-            Assert.True(WaitClosed(), "main window closed");
+            // A window a failed test left open is closed too, so the test's own failure shows.
+            for (int tries = 0; tries < 5 && !WaitClosed(); tries++)
+            {
+                foreach (Form open in Do(() => Application.OpenForms.Cast<Form>().Reverse().ToArray()))
+                    marshal.BeginInvoke(new MethodInvoker(open.Close));
+            }
             // So do the config controls, made on the window's thread.
             ((System.Collections.IDictionary)typeof(FM21XXConfigurator.Configuration.ConfigControlManager).GetField("_controls", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(FM21XXConfigurator.Configuration.ConfigControlManager.Instance)).Clear();
@@ -205,7 +229,7 @@ namespace Tests.Program
         /// <summary>Waits for the window to close and its message loop to end.</summary>
         public bool WaitClosed()
         {
-            for (int i = 0; i < 300 && !Do(() => _form.IsDisposed); i++)
+            for (int i = 0; i < 100 && !Do(() => _form.IsDisposed); i++)
                 Thread.Sleep(50);
             return Do(() => _form.IsDisposed);
         }

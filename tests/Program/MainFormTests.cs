@@ -70,11 +70,11 @@ namespace Tests.Program
             {
                 ui.Do(() => ShownProfile(ui).Operator.Rows[0]["SendPeriod"] = 90);
                 ui.Click("saveProfileToFileToolStripMenuItem");
-                ui.ChooseFile(file);
+                ui.ChooseFile(file, "Save profile to file");
                 ui.WaitUntil(() => ui.Field<InfoToolStripStatusLabel>("mainToolStripStatusLabel").Text == "Profile saved.");
                 ui.Do(() => ShownProfile(ui).Operator.Rows[0]["SendPeriod"] = 30);
                 ui.Click("loadProfileFromFileToolStripButton");
-                ui.ChooseFile(file);
+                ui.ChooseFile(file, "Load profile from file");
                 ui.WaitUntil(() => (int)ShownProfile(ui).Operator.Rows[0]["SendPeriod"] == 90);
                 Profile saved = ui.Do(() => ShownProfile(ui));
                 using (ProfileReader reader = new ProfileReader())
@@ -94,7 +94,7 @@ namespace Tests.Program
             {
                 ui.Do(() => ShownProfile(ui).Gsm.Rows[0]["Gsm"] = "kept");
                 ui.Click("loadProfileFromFileToolStripMenuItem");
-                ui.ChooseFile(file);
+                ui.ChooseFile(file, "Load profile from file");
                 Assert.Equal("File " + Path.GetFileName(file) + " is not a profile.", ui.CloseMessageBox());
                 ui.WaitUntil(() => "kept".Equals(ShownProfile(ui).Gsm.Rows[0]["Gsm"]));
                 Assert.Equal(ProfileSourceType.File, ui.Do(() => ui.Field<ProfileInfoPanelUserControl>("profileInfoPanelUserControl").Source));

@@ -1,0 +1,240 @@
+extern alias standin;
+
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FM21XXConfigurator;
+using FM21XXConfigurator.Common;
+using FM21XXConfigurator.Configuration;
+using FM21XXConfigurator.Protocol;
+using FM21XXConfigurator.Protocol.Parsing;
+using Xunit;
+
+namespace Tests.Program
+{
+    public class DeviceTests
+    {
+        public DeviceTests()
+        {
+            GpsSerialPort.Instance.ReadTimeout = 2000;
+        }
+
+        private static T Get<T>(object owner, string field)
+        {
+            return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Picks the port in the panel's list, as the user does.</summary>
+        private static void ChoosePort(Ui ui, string portName)
+        {
+            ComboBox ports = ui.Field<ProfileInfoPanelUserControl>("profileInfoPanelUserControl").PortComboBox;
+            ui.Do(() =>
+            {
+                ports.SelectedItem = portName;
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ports, new object[] { EventArgs.Empty });
+            });
+        }
+
+        private static string Status(Ui ui)
+        {
+            return ui.Do(() => ui.Field<InfoToolStripStatusLabel>("mainToolStripStatusLabel").Text);
+        }
+
+        private static Profile Shown(Ui ui)
+        {
+            return ui.Field<Profile>("_profile");
+        }
+
+        [Fact]
+        public void ReadsFlashZeroAndOneIntoThePagesFromThePortChosenInThePanel()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
+                Assert.Equal(link.PortName, GpsSerialPort.Instance.PortName);
+                Assert.Equal(link.PortName, AppConfig.Instance.PortName);
+                ui.Click("profile0ToolStripMenuItem");
+                ui.WaitUntil(() => "apn0".Equals(Shown(ui).Gsm.Rows[0]["Gsm"]) && Status(ui) == "Profile received.");
+                ui.Click("profileNo1ToolStripMenuItem1");
+                ui.WaitUntil(() => "apn1".Equals(Shown(ui).Gsm.Rows[0]["Gsm"]));
+                Assert.Equal(120, ui.Do(() => Shown(ui).Operator.Rows[0]["SendPeriod"]));
+                Assert.Equal(ProfileSourceType.Device, ui.Do(() => ui.Field<ProfileInfoPanelUserControl>("profileInfoPanelUserControl").Source));
+                Assert.Equal(15, ui.Do(() => Shown(ui).IO.Rows.Count));
+            }
+        }
+
+        [Fact]
+        public void SaveToFlashWritesEverySectionAndReportsWhatTheDeviceDidNotStore()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
+                ui.Do(() =>
+                {
+                    Shown(ui).Gsm.Rows[0]["Gsm"] = "web";
+                    ((Profile.IORow)Shown(ui).IO.Rows[2]).Enable = 1;
+                });
+                ui.Click("sendProfile1ToolStripButton");
+                ui.WaitUntil(() => Status(ui) == "Profile saved to flash no. 1.");
+                Assert.Equal("web", link.Device.Section(1, "Gsm"));
+                ui.WaitUntil(() => Status(ui) == "Profile received.");
+                Assert.StartsWith("0,0,0,0,0,10,0,0,0,0,0,10,1,0,0,0,0,10,", link.Device.Section(1, "IO"));
+                Assert.Equal("60,,0,0,0,0,0,0,10", link.Device.Section(1, "Operator"));
+
+                link.Device.StoreAltered = true;
+                ui.Click("saveProfile1ToFlashToolStripMenuItem");
+                Assert.Contains("Gsm.Gsm[0]: web / web1", ui.CloseMessageBox());
+                Assert.Equal("Profile not saved to flash no. 1.", Status(ui));
+                ui.WaitUntil(() => Status(ui) == "Profile received.");
+            }
+        }
+
+        [Fact]
+        public void ARejectedValueShowsTheDevicesWords()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
+                link.Device.RejectWrites = "Operator";
+                ui.Click("sendProfile1ToolStripButton");
+                DataValidationForm form = ui.WaitForForm<DataValidationForm>();
+                Assert.Equal("Operator: value out of range", ui.Do(() => form.TextBox.Text));
+                // The read-back's message opens over it.
+                Assert.Contains("Operator.SendPeriod[0]: 60 / 120", ui.CloseMessageBox());
+                ui.Close(form);
+                ui.WaitUntil(() => Status(ui) == "Profile received.");
+            }
+        }
+
+        [Fact]
+        public void ImeiFirmwareResetAndActualProfileComeFromTheDevice()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
+                ui.Click("getImeiToolStripButton");
+                ImeiForm imei = ui.WaitForForm<ImeiForm>();
+                Assert.Equal("356307042441013", ui.Do(() => imei.TextBox.Text));
+                ui.Close(imei);
+
+                ui.Click("getFirmwareToolStripButton");
+                FirmwareForm firmware = ui.WaitForForm<FirmwareForm>();
+                Assert.Equal("FM2100 01.02.03", ui.Do(() => firmware.TextBox.Text));
+                ui.Close(firmware);
+
+                ui.Click("resetDeviceToolStripMenuItem");
+                Assert.Equal("Device reset done.", ui.CloseMessageBox());
+                Assert.True(link.Device.Resets);
+
+                ui.Handle("getActualProfileToolStripMenuItem_Click");
+                Assert.Equal("Actual profile = 1", ui.CloseMessageBox());
+            }
+        }
+
+        [Fact]
+        public void GlobalParametersOpenOnAMatchingCodeVersionAndAreWrittenToTheDevice()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
+                ui.Click("getGlobalParametersToolStripButton");
+                GlobalParametersForm form = ui.WaitForForm<GlobalParametersForm>();
+                TextBox pin = Get<TextBox>(form, "pinTextBox");
+                Assert.Equal("1234", ui.Do(() => pin.Text));
+                ui.Do(() =>
+                {
+                    ((System.Data.DataSet)Get<BindingSource>(form, "paramsBindingSrc").DataSource).Tables[0].Rows[0]["SIM_PIN"] = "4321";
+                    Get<Button>(form, "writetoFlashButton").PerformClick();
+                });
+                ui.WaitUntil(() => Get<ToolStripStatusLabel>(form, "infoToolStripStatusLabel").Text == "Parameters written.");
+                Assert.Equal("0,4321,6000,600,1", link.Device.Parameters);
+
+                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+                ui.Press(Get<Button>(form, "saveToFileButton"));
+                ui.ChooseFile(file, "Save configuration to file ...");
+                ui.WaitUntil(() => File.Exists(file));
+                Assert.Equal("4321", new GlobalParametersManipulator().ReadFile(file).Tables["Parameters"].Rows[0]["SIM_PIN"]);
+
+                ui.Press(Get<Button>(form, "loadDefaultsButton"));
+                ui.WaitUntil(() => pin.Text == "");
+
+                string outOfRange = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+                File.WriteAllText(outOfRange, File.ReadAllText(file).Replace("<SLEEP_TMO>600<", "<SLEEP_TMO>0<"));
+                ui.Press(Get<Button>(form, "loadFromFileButton"));
+                ui.ChooseFile(outOfRange, "Load parameters from file ...");
+                Assert.StartsWith("[Sleep timeout] = 0 is out of range [1 - 260000].", ui.CloseMessageBox());
+                ui.WaitUntil(() => Get<ToolStripStatusLabel>(form, "infoToolStripStatusLabel").Text == "Parameters loaded.");
+                Assert.Equal(259200m, ui.Do(() => Get<NumericUpDown>(form, "SleepTMONumericUpDown").Value));
+                Assert.Equal("4321", ui.Do(() => pin.Text));
+
+                ui.Press(Get<Button>(form, "closeButton"));
+                ui.WaitUntil(() => form.IsDisposed || !form.Visible);
+            }
+        }
+
+        [Fact]
+        public void AnotherCodeVersionIsWarnedOf()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
+                link.Device.CodeVersion = "2.9.9.0";
+                ui.Click("getGlobalParametersToolStripButton");
+                Assert.Equal("The device's code version does not match this program.\r\nDevice code version: X.9.9.Y", ui.CloseMessageBox());
+            }
+        }
+
+        [Fact]
+        public void NoDeviceNoPortNoReplyAndAnUnreadableReplyAreReported()
+        {
+            using (DeviceLink silent = new DeviceLink(false))
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, silent.PortName);
+                ui.Click("getImeiToolStripButton");
+                Assert.Equal("No device answered on port " + silent.PortName + ".", ui.CloseMessageBox());
+
+                ui.Do(() => GpsSerialPort.Instance.PortName = "/dev/ttyUSB-none");
+                ui.Click("getImeiToolStripButton");
+                Assert.Equal("Port /dev/ttyUSB-none could not be opened.", ui.CloseMessageBox());
+
+                using (DeviceLink link = new DeviceLink())
+                {
+                    ui.Do(() => GpsSerialPort.Instance.PortName = link.PortName);
+                    link.Device.Mute = true;
+                    ui.Click("getImeiToolStripButton");
+                    Assert.Equal("The device did not answer in time.", ui.CloseMessageBox());
+
+                    link.Device.Mute = false;
+                    link.Device.Garbled = true;
+                    ui.Do(() => Shown(ui).Gsm.Rows[0]["Gsm"] = "mine");
+                    ui.Click("profile0ToolStripMenuItem");
+                    ui.WaitUntil(() => Status(ui) == "The device sent a profile that could not be read.");
+                    ui.WaitUntil(() => "mine".Equals(Shown(ui).Gsm.Rows[0]["Gsm"]));
+                }
+            }
+        }
+
+        [Fact]
+        public void IoReplyWithACommaAfterTheLastRecordIsRead()
+        {
+            Profile profile = new Profile();
+            profile.Operator.Rows.Add(profile.Operator.NewRow());
+            string reply = "P:IO:" + string.Concat(Enumerable.Repeat("1,2,-3,4,0,10,", 15)) + Constants.ResponsePacketEndToken;
+            bool parsed;
+            Assert.True(new ProfileParserIO().Fill(reply, profile, out parsed));
+            Assert.True(parsed);
+            Assert.Equal(15, profile.IO.Rows.Count);
+            Assert.Equal(-3, ((Profile.IORow)profile.IO.Rows[14]).HighLevel);
+            Assert.False(new ProfileParserIO().Fill("P:IO:1,2" + Constants.ResponsePacketEndToken, profile, out parsed) && parsed);
+        }
+    }
+}
