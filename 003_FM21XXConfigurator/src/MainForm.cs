@@ -70,6 +70,7 @@ namespace FM21XXConfigurator
 		private System.Windows.Forms.ToolStripMenuItem saveProfile1ToFlashToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
 		private System.Windows.Forms.ToolStripButton getFirmwareToolStripButton;
+		private System.Windows.Forms.ToolStripButton sendFileToolStripButton;
 		private InfoToolStripStatusLabel mainToolStripStatusLabel;
 
 		private static	MainForm		_instance;
@@ -173,6 +174,7 @@ namespace FM21XXConfigurator
 			this.getGlobalParametersToolStripButton = new System.Windows.Forms.ToolStripButton();
 			this.toolStripSeparator7 = new System.Windows.Forms.ToolStripSeparator();
 			this.getFirmwareToolStripButton = new System.Windows.Forms.ToolStripButton();
+			this.sendFileToolStripButton = new System.Windows.Forms.ToolStripButton();
 			this.mainPanel = new System.Windows.Forms.Panel();
 			this.navigationListBox = new System.Windows.Forms.ListBox();
 			this.menuStrip1 = new System.Windows.Forms.MenuStrip();
@@ -241,7 +243,8 @@ namespace FM21XXConfigurator
             this.toolStripSeparator6,
             this.getGlobalParametersToolStripButton,
             this.toolStripSeparator7,
-            this.getFirmwareToolStripButton});
+            this.getFirmwareToolStripButton,
+            this.sendFileToolStripButton});
 			this.mainToolStrip.Location = new System.Drawing.Point(0, 24);
 			this.mainToolStrip.Name = "mainToolStrip";
 			this.mainToolStrip.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
@@ -397,6 +400,14 @@ namespace FM21XXConfigurator
 			this.getFirmwareToolStripButton.Size = new System.Drawing.Size(111, 22);
 			this.getFirmwareToolStripButton.Text = "Get firmware version";
 			this.getFirmwareToolStripButton.Click += new System.EventHandler(this.getFirmwareToolStripButton_Click);
+			// 
+			// sendFileToolStripButton
+			// 
+			this.sendFileToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+			this.sendFileToolStripButton.Name = "sendFileToolStripButton";
+			this.sendFileToolStripButton.Size = new System.Drawing.Size(56, 22);
+			this.sendFileToolStripButton.Text = "Send file";
+			this.sendFileToolStripButton.Click += new System.EventHandler(this.sendFileToolStripButton_Click);
 			// 
 			// mainPanel
 			// 

@@ -238,3 +238,65 @@ namespace Tests.Program
         }
     }
 }
+
+namespace Tests.Program
+{
+    public class FileTransmissionTests
+    {
+        public FileTransmissionTests()
+        {
+            FM21XXConfigurator.Protocol.GpsSerialPort.Instance.ReadTimeout = 2000;
+        }
+
+        private static string Firmware()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".cfw");
+            byte[] bytes = new byte[3000];
+            new System.Random(7).NextBytes(bytes);
+            System.IO.File.WriteAllBytes(file, bytes);
+            return file;
+        }
+
+        private static FileTransmissionForm Send(Ui ui, string file)
+        {
+            ui.Click("sendFileToolStripButton");
+            ui.ChooseFile(file, "Select file to transmit ...");
+            return ui.WaitForForm<FileTransmissionForm>();
+        }
+
+        [Fact]
+        public void TheSendFileButtonSendsTheFileWholeWithProgressToItsEnd()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ui.Do(() => FM21XXConfigurator.Protocol.GpsSerialPort.Instance.PortName = link.PortName);
+                string file = Firmware();
+                FileTransmissionForm form = Send(ui, file);
+                ui.WaitUntil(() => form.CloseButton.Enabled);
+                Assert.Equal("Finished: 100%", ui.Do(() => form.StateLabel.Text));
+                Assert.Equal(100, ui.Do(() => form.ProgressBar.Value));
+                Assert.Equal(System.IO.File.ReadAllBytes(file), link.Device.ReceivedFile);
+                ui.Press(form.CloseButton);
+                ui.WaitUntil(() => form.IsDisposed || !form.Visible);
+            }
+        }
+
+        [Fact]
+        public void WithNoDeviceOnThePortTheTransferFails()
+        {
+            using (DeviceLink silent = new DeviceLink(false))
+            using (Ui ui = new Ui())
+            {
+                ui.Do(() => FM21XXConfigurator.Protocol.GpsSerialPort.Instance.PortName = silent.PortName);
+                FileTransmissionForm form = Send(ui, Firmware());
+                // The main window says so too, over the transfer's window.
+                Assert.Equal("No device answered on port " + silent.PortName + ".", ui.CloseMessageBox());
+                ui.WaitUntil(() => form.CloseButton.Enabled);
+                Assert.Equal("No device answered on port " + silent.PortName + ".", ui.Do(() => form.StateLabel.Text));
+                Assert.Null(silent.Device.ReceivedFile);
+                ui.Close(form);
+            }
+        }
+    }
+}
