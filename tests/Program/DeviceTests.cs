@@ -289,11 +289,13 @@ namespace Tests.Program
             using (Ui ui = new Ui())
             {
                 ui.Do(() => FM21XXConfigurator.Protocol.GpsSerialPort.Instance.PortName = silent.PortName);
+                System.Collections.Generic.List<FM21XXConfigurator.Protocol.TransmissionState> states = new System.Collections.Generic.List<FM21XXConfigurator.Protocol.TransmissionState>();
+                FM21XXConfigurator.Protocol.GpsSerialPort.Instance.FileTransmissionProgress += (s, e) => states.Add(e.UserState);
                 FileTransmissionForm form = Send(ui, Firmware());
                 // The main window says so too, over the transfer's window.
                 Assert.Equal("No device answered on port " + silent.PortName + ".", ui.CloseMessageBox());
                 ui.WaitUntil(() => form.CloseButton.Enabled);
-                Assert.Equal("No device answered on port " + silent.PortName + ".", ui.Do(() => form.StateLabel.Text));
+                Assert.Equal(FM21XXConfigurator.Protocol.TransmissionState.Failed, ui.Do(() => states.Last()));
                 Assert.Null(silent.Device.ReceivedFile);
                 ui.Close(form);
             }
