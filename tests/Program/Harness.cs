@@ -120,6 +120,12 @@ namespace Tests.Program
             marshal.BeginInvoke(new MethodInvoker(item.PerformClick));
         }
 
+        /// <summary>Runs on the UI thread without waiting, as a dialog may open.</summary>
+        public void Post(Action action)
+        {
+            marshal.BeginInvoke(new MethodInvoker(action));
+        }
+
         /// <summary>Presses a button of any window without waiting, as a dialog may open.</summary>
         public void Press(Button button)
         {

@@ -63,6 +63,36 @@ namespace Tests.Program
         }
 
         [Fact]
+        public void EnablingAnIoEventChecksTheDevicesEventMemory()
+        {
+            using (Ui ui = new Ui())
+            {
+                ListBox navigation = ui.Field<ListBox>("navigationListBox");
+                Panel panel = ui.Field<Panel>("mainPanel");
+                ui.Do(() => navigation.SelectedIndex = 3);
+                IOConfigControl io = ui.Do(() => (IOConfigControl)panel.Controls[0]);
+                Action<int> enable = index => ui.Post(() =>
+                {
+                    io.Binding.Position = index;
+                    io.EnableComboBox.SelectedIndex = 1;
+                    typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(io.EnableComboBox, new object[] { EventArgs.Empty });
+                });
+                enable(10);
+                ui.WaitUntil(() => ((Profile.IORow)ShownProfile(ui).IO.Rows[10]).Enable == 1);
+                // 33 reserved + 5 each for events 10 and 11 + 3 each for 4-6, 8 and 12 + 2 each for 0-2 = 64: full.
+                ui.Do(() =>
+                {
+                    foreach (int i in new[] { 0, 1, 2, 4, 5, 6, 8, 11, 12 })
+                        ((Profile.IORow)ShownProfile(ui).IO.Rows[i]).Enable = 1;
+                });
+                enable(3);
+                Assert.Equal("Not enough space in the device's event memory for this event.", ui.CloseMessageBox());
+                ui.WaitUntil(() => ((Profile.IORow)ShownProfile(ui).IO.Rows[3]).Enable == 0);
+                Assert.Equal(0, ui.Do(() => io.EnableComboBox.SelectedIndex));
+            }
+        }
+
+        [Fact]
         public void SavedProfileLoadsBackTheSame()
         {
             string file = TempFile();
