@@ -3,7 +3,6 @@ namespace FM21XXConfigurator.Protocol
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
-    using System.Data;
     using System.Globalization;
     using System.IO;
     using System.IO.Ports;
@@ -210,13 +209,10 @@ namespace FM21XXConfigurator.Protocol
             {
                 if (!Connect())
                     return;
-                string[] values = Ask(new ParametersRequest(), Constants.ParametersReply).Split(',');
-                if (values.Length != parameterColumns.Length)
-                    throw new InvalidDataException("Parameters not recognized: " + string.Join(",", values));
+                string values = Ask(new ParametersRequest(), Constants.ParametersReply);
                 GlobalParameters parameters = new GlobalParameters();
-                DataRow row = parameters.Tables["Parameters"].Rows[0];
-                for (int i = 0; i < values.Length; i++)
-                    row[parameterColumns[i]] = Convert.ChangeType(values[i], row.Table.Columns[parameterColumns[i]].DataType, Globalization.FormatProvider);
+                if (!Globalization.TryFromWire(values, parameters.Tables["Parameters"].Rows[0], parameterColumns))
+                    throw new InvalidDataException("Parameters not recognized: " + values);
                 parameters.AcceptChanges();
                 Raise(ParametersReceived, new ParametersReceivedEventArgs(parameters));
             });
@@ -228,11 +224,8 @@ namespace FM21XXConfigurator.Protocol
             {
                 if (!Connect())
                     return;
-                DataRow row = parameters.Tables["Parameters"].Rows[0];
-                string[] values = new string[parameterColumns.Length];
-                for (int i = 0; i < values.Length; i++)
-                    values[i] = Convert.ToString(row[parameterColumns[i]], Globalization.FormatProvider);
-                if (Written("S:", Ask(new PlainRequest(Constants.ParametersSet + string.Join(",", values)))))
+                string values = Globalization.ToWire(parameters.Tables["Parameters"].Rows[0], parameterColumns);
+                if (Written("S:", Ask(new PlainRequest(Constants.ParametersSet + values))))
                     Raise(ParametersWritten, EventArgs.Empty);
             });
         }

@@ -1,7 +1,5 @@
 namespace FM21XXConfigurator.Protocol.Parsing
 {
-    using System;
-    using System.Data;
     using System.Text.RegularExpressions;
     using FM21XXConfigurator.Common;
 
@@ -35,29 +33,7 @@ namespace FM21XXConfigurator.Protocol.Parsing
         private bool TryFill(string input, Profile profile)
         {
             Match match = _regex.Match(input);
-            if (!match.Success)
-                return false;
-            string[] values = match.Groups["data"].Value.Split(',');
-            if (values.Length != _columns.Length)
-                return false;
-            DataRow row = profile.CurrentRow(_columns[0]);
-            object[] parsed = new object[values.Length];
-            try
-            {
-                for (int i = 0; i < values.Length; i++)
-                    parsed[i] = Convert.ChangeType(values[i], row.Table.Columns[_columns[i]].DataType, Globalization.FormatProvider);
-            }
-            catch (FormatException)
-            {
-                return false;
-            }
-            catch (OverflowException)
-            {
-                return false;
-            }
-            for (int i = 0; i < values.Length; i++)
-                row[_columns[i]] = parsed[i];
-            return true;
+            return match.Success && Globalization.TryFromWire(match.Groups["data"].Value, profile.CurrentRow(_columns[0]), _columns);
         }
 
         public string DefaultValue

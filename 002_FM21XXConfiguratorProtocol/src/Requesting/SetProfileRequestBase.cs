@@ -1,7 +1,5 @@
 namespace FM21XXConfigurator.Protocol.Requesting
 {
-    using System;
-    using System.Data;
     using FM21XXConfigurator.Common;
 
     /// <summary>
@@ -14,11 +12,7 @@ namespace FM21XXConfigurator.Protocol.Requesting
 
         protected SetProfileRequestBase(Profile profile, string prefix, string[] columns)
         {
-            DataRow row = profile.CurrentRow(columns[0]);
-            string[] values = new string[columns.Length];
-            for (int i = 0; i < columns.Length; i++)
-                values[i] = Convert.ToString(row[columns[i]], Globalization.FormatProvider);
-            _request = prefix + string.Join(",", values) + Constants.RequestPacketEndToken;
+            _request = prefix + Globalization.ToWire(profile.CurrentRow(columns[0]), columns) + Constants.RequestPacketEndToken;
         }
 
         public string Request
