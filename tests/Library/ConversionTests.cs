@@ -69,6 +69,15 @@ namespace Tests.Library
         }
 
         [Fact]
+        public void UsUnitsTakeTheImperialLabelsBothWays()
+        {
+            DisplayUnitsConverter imperial = new DisplayUnitsConverter(MeasurementSystem.Imperial);
+            Assert.Equal("mpg", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("Lp100kmUS"));
+            Assert.Equal("gal", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("LUS"));
+            Assert.Equal("l/100km", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("MpgUS"));
+        }
+
+        [Fact]
         public void ImperialUsKeepsKilometresBothWays()
         {
             DisplayUnitsConverter us = new DisplayUnitsConverter(MeasurementSystem.ImperialUS);

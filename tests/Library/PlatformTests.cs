@@ -83,6 +83,17 @@ namespace Tests.Library
             Assert.Throws<TimeZoneNotFoundException>(() => new Jalterex.Globalization.TimeZoneInfo("No/Such_Zone"));
         }
 
+        [Fact]
+        public void DaylightChangesComeFromTheRuleThatHoldsThem()
+        {
+            Jalterex.Globalization.TimeZoneInfo sydney = new Jalterex.Globalization.TimeZoneInfo("Australia/Sydney");
+            DaylightTime changes = sydney.GetDaylightChanges(2026);
+            Assert.Equal(new DateTime(2026, 10, 4), changes.Start.Date);
+            Assert.Equal(new DateTime(2026, 4, 5), changes.End.Date);
+            Assert.Equal(TimeSpan.FromHours(11), TimeZoneUtils.GetUtcOffset(sydney, new DateTime(2026, 10, 4, 12, 0, 0)));
+            Assert.Equal(TimeSpan.FromHours(10), TimeZoneUtils.GetUtcOffset(sydney, new DateTime(2026, 10, 3, 12, 0, 0)));
+        }
+
         private sealed class SqliteTran : CoreDbTran<SqliteTransaction, SqliteConnection>
         {
             public SqliteTran(SqliteTransaction transaction) : base(transaction) { }
@@ -251,14 +262,22 @@ namespace Tests.Library
         }
 
         [Fact]
-        public void LogFactoryHandsOutNamedLoggers()
+        public void EachMessageIsLoggedOnceHoweverManyFactories()
         {
-            ILogFactory factory = new Log4NetLogFactory();
-            ILog log = factory.GetLogger(typeof(PlatformTests));
-            log.DebugFormat("{0}", 1);
-            log.Error("shown", new Exception("x"));
-            Assert.NotNull(factory.GetLogger("named"));
-            Assert.NotNull(factory.GetLogger());
+            new Log4NetLogFactory();
+            ILog log = new Log4NetLogFactory().GetLogger("once");
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                log.ErrorFormat("logged {0}", "once");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.ToString(), "logged once"));
         }
 
         [Fact]

@@ -47,7 +47,8 @@ namespace Tests.Library
             Assert.Equal("27838890001", deliver.getOriginatingAddressString());
             TimeAbsoluteFormat stamp = deliver.getServiseCentreTimeStamp();
             Assert.Equal(99, stamp.getYear());
-            Assert.Equal(-24, (sbyte)stamp.getZoneOffsetQuarters());
+            Assert.Equal(-24, stamp.getZoneOffsetQuarters());
+            Assert.Contains("time zone : 15 min * -24.", stamp.ToString());
             Assert.Equal("sms-deliver [number=27838890001 alphabet=7bit text=\"hellohello\"]", deliver.ToString());
         }
 
@@ -56,6 +57,22 @@ namespace Tests.Library
         {
             Assert.Contains("alphabet=ucs2 text=\"Hi\"", new SmsDeliver(Hex("0003912143000899309251619580" + "0400480069"), null, 0).ToString());
             Assert.Contains("alphabet=8bit data=0102", new SmsDeliver(Hex("0003912143000499309251619580" + "020102"), null, 0).ToString());
+        }
+
+        [Fact]
+        public void StatusReportIndicationIsBitFive()
+        {
+            Assert.True(new SmsDeliver(Hex("240BC87238880900F100009930925161954A" + "0AE8329BFD4697D9EC37"), null, 0).getStatusReportIndication());
+            SmsDeliver built = new SmsDeliver(null, false, false, false, true);
+            built.setOriginatingAddress("1");
+            built.setServiceCentreTimeStamp(new TimeAbsoluteFormat(26, 12, 14, 10, 30, 0, 0));
+            Assert.Equal(0x20, built.getMessageData()[0]);
+        }
+
+        [Fact]
+        public void ReadsUcs2UserDataLengthAsOctetsInASubmit()
+        {
+            Assert.Contains("alphabet=ucs2 text=\"Hi\"", new SmsSubmit(Hex("11050B916407281553F80008AA04" + "00480069"), null, 0).ToString());
         }
 
         [Fact]

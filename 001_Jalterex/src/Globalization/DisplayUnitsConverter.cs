@@ -395,6 +395,10 @@ namespace Jalterex.Globalization
             localizedUnitNameKeys[ Units.Mi ] = "mi";
             localizedUnitNameKeys[ Units.Mpg ] = "MilesPerGallonAbbreviation";
             localizedUnitNameKeys[ Units.Mph ] = "miph";
+            localizedUnitNameKeys[ Units.GalUS ] = "GallonAbbreviation";
+            localizedUnitNameKeys[ Units.LUS ] = "LiterAbbreviation";
+            localizedUnitNameKeys[ Units.Lp100kmUS ] = "LitersPer100KmAbbreviation";
+            localizedUnitNameKeys[ Units.MpgUS ] = "MilesPerGallonAbbreviation";
         }
 
         #endregion

@@ -25,16 +25,32 @@ namespace Jalterex.Globalization
         /// <summary>
         /// The start (local standard time) and end (local daylight time) of daylight saving in the
         /// year; a zero delta and DateTime.MinValue dates when the zone keeps no daylight time then.
+        /// Each transition comes from the rule whose period holds it, as a zone may have one rule
+        /// a period (Mono gives one per daylight and standard period).
         /// </summary>
         public DaylightTime GetDaylightChanges(int year)
         {
+            DateTime start = DateTime.MinValue;
+            DateTime end = DateTime.MinValue;
+            TimeSpan delta = TimeSpan.Zero;
             foreach (System.TimeZoneInfo.AdjustmentRule rule in _zone.GetAdjustmentRules())
             {
                 if (rule.DateStart.Year <= year && year <= rule.DateEnd.Year && rule.DaylightDelta != TimeSpan.Zero)
-                    return new DaylightTime(TransitionDate(rule.DaylightTransitionStart, year),
-                        TransitionDate(rule.DaylightTransitionEnd, year), rule.DaylightDelta);
+                {
+                    DateTime ruleStart = TransitionDate(rule.DaylightTransitionStart, year);
+                    if (rule.DateStart <= ruleStart.Date && ruleStart.Date <= rule.DateEnd)
+                    {
+                        start = ruleStart;
+                        delta = rule.DaylightDelta;
+                    }
+                    DateTime ruleEnd = TransitionDate(rule.DaylightTransitionEnd, year);
+                    if (rule.DateStart <= ruleEnd.Date && ruleEnd.Date <= rule.DateEnd)
+                        end = ruleEnd;
+                }
             }
-            return new DaylightTime(DateTime.MinValue, DateTime.MinValue, TimeSpan.Zero);
+            if (start == DateTime.MinValue || end == DateTime.MinValue)
+                return new DaylightTime(DateTime.MinValue, DateTime.MinValue, TimeSpan.Zero);
+            return new DaylightTime(start, end, delta);
         }
 
         private static System.TimeZoneInfo Find(string name)

@@ -5,7 +5,7 @@ namespace Jalterex.Logging
 {
 	/// <summary>
 	/// Loggers over log4net. The first logger asked for configures log4net from the application's
-	/// configuration file, or with a console appender when that file has no log4net section.
+	/// configuration file, or with one console appender when that file has no log4net section.
 	/// </summary>
 	public static class LogManager
 	{
@@ -18,7 +18,7 @@ namespace Jalterex.Logging
 			{
 				if (System.Configuration.ConfigurationManager.GetSection("log4net") != null)
 					log4net.Config.XmlConfigurator.Configure();
-				else
+				else if (!configured)
 					log4net.Config.BasicConfigurator.Configure();
 				configured = true;
 			}

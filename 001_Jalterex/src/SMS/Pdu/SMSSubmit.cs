@@ -184,8 +184,8 @@ namespace Jalterex.SMS.Pdu
                     TPUserData = new byte[((TPUserDataLength & 0xff) >> 3) * 7 + ((TPUserDataLength & 0xff) & 7)];
                     break;
                 case 8:
-                    // For UCS2 the length is read as a character count at 2 bytes each.
-                    TPUserData = new byte[(TPUserDataLength & 0xff) << 1];
+                    // For UCS2 the length counts octets.
+                    TPUserData = new byte[TPUserDataLength & 0xff];
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("unknown alfabet");

@@ -102,11 +102,11 @@ namespace Jalterex.SMS.Pdu {
 		public SmsDeliver(string smsCenter, bool moreMessagesToSend, bool replyPath, bool userHeaderIndicator, bool statusReportIndication
 		) : base (smsCenter){
 
-			// Header bits are 0x04 for more messages, 0x10 for status report, 0x40 for user data
+			// Header bits are 0x04 for more messages, 0x20 for status report, 0x40 for user data
 			// header and 0x80 for reply path; the low two bits stay 00.
 			messageHeader = 0x00;
 			if(moreMessagesToSend) messageHeader += 0x04;
-			if(statusReportIndication) messageHeader += 0x10;
+			if(statusReportIndication) messageHeader += 0x20;
 			if(userHeaderIndicator) messageHeader += 0x40;
 			if(replyPath) messageHeader += 0x80;
 		}
@@ -123,12 +123,12 @@ namespace Jalterex.SMS.Pdu {
 		}
 
 		public void setStatusReportIndication(bool flag){
-			if(flag) messageHeader |= 0x10;
-			else messageHeader &= 0xef;
+			if(flag) messageHeader |= 0x20;
+			else messageHeader &= 0xdf;
 		}
 
 		public bool getStatusReportIndication(){
-			return ((messageHeader & 0x10) != 0x00);
+			return ((messageHeader & 0x20) != 0x00);
 		}
 	
 

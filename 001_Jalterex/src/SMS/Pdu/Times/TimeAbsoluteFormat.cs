@@ -147,13 +147,13 @@ namespace Jalterex.SMS.Pdu.Times
         }
 
         // only for use with care.
-        public byte getZoneOffsetQuarters()
+        public sbyte getZoneOffsetQuarters()
         {
             byte b = data[6];
             byte polarity = (byte)(b & 0x08);
             b -= polarity;
 
-            return (byte)((((b & 0xf0) >> 4) + (b & 0x0f) * 10) *
+            return (sbyte)((((b & 0xf0) >> 4) + (b & 0x0f) * 10) *
                             ((polarity == 0) ? 1 : -1));
         }
 
