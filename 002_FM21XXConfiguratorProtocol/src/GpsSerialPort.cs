@@ -14,10 +14,10 @@ namespace FM21XXConfigurator.Protocol
 
     /// <summary>
     /// The device on its serial port. One request runs at a time: a request made while
-    /// <see cref="IsBusy"/> is ignored. Each request opens the port when it is closed and pings the
-    /// device, then exchanges its lines (replies are read on the port's own thread) and returns;
-    /// its events are raised when it has ended, on the caller's synchronization context, after
-    /// IsBusy is cleared. A firmware file is sent on a thread of its own.
+    /// <see cref="IsBusy"/> is ignored. Each request returns at once and runs on a thread of its
+    /// own: it opens the port when it is closed and pings the device, then exchanges its lines
+    /// (replies are read on the port's own thread); its events are raised when it has ended, on the
+    /// caller's synchronization context, after IsBusy is cleared.
     /// </summary>
     public sealed class GpsSerialPort
     {
@@ -240,10 +240,11 @@ namespace FM21XXConfigurator.Protocol
         }
 
         /// <summary>
-        /// Puts the device in UART boot mode and sends it the file, on a thread of its own, reporting
-        /// progress up to <see cref="TransmissionState.Finished"/> or <see cref="TransmissionState.Failed"/>.
+        /// Puts the device in UART boot mode and sends it the file, reporting progress up to
+        /// <see cref="TransmissionState.Finished"/> or <see cref="TransmissionState.Failed"/>;
+        /// false when the port is busy and nothing is sent.
         /// </summary>
-        public void SendFile(string fileName)
+        public bool SendFile(string fileName)
         {
             SynchronizationContext context = SynchronizationContext.Current ?? new SynchronizationContext();
             Action<int, TransmissionState> progress = (percent, state) =>
@@ -253,7 +254,7 @@ namespace FM21XXConfigurator.Protocol
                     if (handler != null)
                         handler(this, new FileTransmissionEventArgs(percent, state));
                 }, null);
-            new Thread(() => Run(delegate
+            return Run(delegate
             {
                 TransmissionState end = TransmissionState.Failed;
                 int percent = 0;
@@ -284,48 +285,52 @@ namespace FM21XXConfigurator.Protocol
                 {
                     progress(percent, end);
                 }
-            }, context)) { IsBackground = true }.Start();
+            });
         }
 
         #region Exchange
 
-        private void Run(Action body)
-        {
-            Run(body, SynchronizationContext.Current ?? new SynchronizationContext());
-        }
-
         /// <summary>
-        /// Runs one request unless one is running, then raises the events it queued, in order, on the
-        /// context: a missing reply as Timeout, any other failure as Error.
+        /// Starts one request on a thread of its own unless one is running (false then). When it
+        /// ends, the events it queued are raised, in order, on the caller's context: a missing
+        /// reply as Timeout, any other failure as Error.
         /// </summary>
-        private void Run(Action body, SynchronizationContext context)
+        private bool Run(Action body)
         {
+            SynchronizationContext context = SynchronizationContext.Current ?? new SynchronizationContext();
             lock (_lock)
             {
                 if (_busy)
-                    return;
+                    return false;
                 _busy = true;
                 _pending = new List<Action>();
             }
-            try
+            Thread thread = new Thread(delegate()
             {
-                body();
-            }
-            catch (TimeoutException)
-            {
-                Raise(Timeout, EventArgs.Empty);
-            }
-            catch (Exception ex)
-            {
-                Raise(Error, new GpsSerialPortErrorEventArgs(ex));
-            }
-            List<Action> pending = _pending;
-            _busy = false;
-            context.Post(delegate
-            {
-                foreach (Action raise in pending)
-                    raise();
-            }, null);
+                try
+                {
+                    body();
+                }
+                catch (TimeoutException)
+                {
+                    Raise(Timeout, EventArgs.Empty);
+                }
+                catch (Exception ex)
+                {
+                    Raise(Error, new GpsSerialPortErrorEventArgs(ex));
+                }
+                List<Action> pending = _pending;
+                _busy = false;
+                context.Post(delegate
+                {
+                    foreach (Action raise in pending)
+                        raise();
+                }, null);
+            });
+            thread.IsBackground = true;
+            thread.Name = "GpsSerialPort request";
+            thread.Start();
+            return true;
         }
 
         private void Raise<T>(EventHandler<T> handler, T args) where T : EventArgs
@@ -333,14 +338,11 @@ namespace FM21XXConfigurator.Protocol
             Raise(handler == null ? null : new EventHandler((s, e) => handler(s, args)), args);
         }
 
+        /// <summary>Queues the event, to be raised when the request has ended.</summary>
         private void Raise(EventHandler handler, EventArgs args)
         {
-            if (handler == null)
-                return;
-            if (_busy)
+            if (handler != null)
                 _pending.Add(() => handler(this, args));
-            else
-                handler(this, args);
         }
 
         /// <summary>

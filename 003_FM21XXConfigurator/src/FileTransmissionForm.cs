@@ -46,7 +46,13 @@ namespace FM21XXConfigurator
 		protected override void OnShown(EventArgs e)
 		{
 			base.OnShown(e);
-			_port.SendFile(_fileName);
+			if (!_port.SendFile(_fileName))
+			{
+				// The port is busy with another request: nothing is sent, and the window can close.
+				StateLabel.Text = "The port is busy.";
+				_ended = true;
+				CloseButton.Enabled = true;
+			}
 		}
 
 		protected override void OnFormClosing(FormClosingEventArgs e)

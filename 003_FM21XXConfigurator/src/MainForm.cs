@@ -951,9 +951,6 @@ namespace FM21XXConfigurator
 					// and let the device to store it at less for a while
 					System.Threading.Thread.Sleep(250);
 
-					// now request the got profile
-					_port.ReadProfile(profileNum, _profile);
-					
 					// save device to compare received profile (after sending)
 					profileAfterWrite = (Profile)_profile.Copy();
 					// and restore the original
@@ -1459,6 +1456,11 @@ namespace FM21XXConfigurator
 				// on a thread-pool thread.
 				timer.Change(500, -1);
 			}
+			else
+			{
+				// Nothing was written, so no read-back is awaited.
+				waitProfileForCompare = false;
+			}
 
 			if (_log.IsDebugEnabled) _log.DebugFormat("EXITING EVENT.ProfileSent()");
 		}
@@ -1492,10 +1494,10 @@ namespace FM21XXConfigurator
 			{
 				string profileDifferences = "";
 				InvokeAfterSerialPortAction();
-				// Verification path: the profile held just before the write is compared with the
-				// copy taken right after the read-back request. Equals_ShowsError returns false on
-				// a mismatch and puts the differing parameters into profileDifferences for the
-				// message.
+				// Verification path: the profile held just before the write, which the read-back
+				// has filled, is compared with the copy of what was sent. Equals_ShowsError returns
+				// false on a mismatch and puts the differing parameters into profileDifferences for
+				// the message.
 				if (!profileBeforeWrite.Equals_ShowsError(profileAfterWrite, out profileDifferences))
 				{
 					// The message always names profile number 1, whatever number was passed to

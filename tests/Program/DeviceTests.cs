@@ -57,6 +57,9 @@ namespace Tests.Program
                 Assert.Equal(link.PortName, GpsSerialPort.Instance.PortName);
                 Assert.Equal(link.PortName, AppConfig.Instance.PortName);
                 ui.Click("profile0ToolStripMenuItem");
+                // The read runs in the background, while the window shows that it reads.
+                Assert.True(ui.Do(() => GpsSerialPort.Instance.IsBusy));
+                Assert.Equal("Reading profile from flash no. 0...", Status(ui));
                 ui.WaitUntil(() => "apn0".Equals(Shown(ui).Gsm.Rows[0]["Gsm"]) && Status(ui) == "Profile received.");
                 ui.Click("profileNo1ToolStripMenuItem1");
                 ui.WaitUntil(() => "apn1".Equals(Shown(ui).Gsm.Rows[0]["Gsm"]));
@@ -81,15 +84,17 @@ namespace Tests.Program
                 ui.Click("sendProfile1ToolStripButton");
                 ui.WaitUntil(() => Status(ui) == "Profile saved to flash no. 1.");
                 Assert.Equal("web", link.Device.Section(1, "Gsm"));
-                ui.WaitUntil(() => Status(ui) == "Profile received.");
                 Assert.StartsWith("0,0,0,0,0,10,0,0,0,0,0,10,1,0,0,0,0,10,", link.Device.Section(1, "IO"));
                 Assert.Equal("60,,0,0,0,0,0,0,10", link.Device.Section(1, "Operator"));
+                System.Threading.Thread.Sleep(1000);
+                Assert.Equal("Profile saved to flash no. 1.", Status(ui));
 
                 link.Device.StoreAltered = true;
                 ui.Click("saveProfile1ToFlashToolStripMenuItem");
-                Assert.Contains("Gsm.Gsm[0]: web / web1", ui.CloseMessageBox());
+                Assert.Contains("Gsm.Gsm[0]: web1 / web", ui.CloseMessageBox());
+                System.Threading.Thread.Sleep(1000);
                 Assert.Equal("Profile not saved to flash no. 1.", Status(ui));
-                ui.WaitUntil(() => Status(ui) == "Profile received.");
+                Assert.DoesNotContain("MessageBoxForm", ui.OpenWindows());
             }
         }
 
@@ -104,10 +109,10 @@ namespace Tests.Program
                 ui.Click("sendProfile1ToolStripButton");
                 DataValidationForm form = ui.WaitForForm<DataValidationForm>();
                 Assert.Equal("Operator: value out of range", ui.Do(() => form.TextBox.Text));
-                // The read-back's message opens over it.
-                Assert.Contains("Operator.SendPeriod[0]: 60 / 120", ui.CloseMessageBox());
+                // The read-back follows once it is closed.
                 ui.Close(form);
-                ui.WaitUntil(() => Status(ui) == "Profile received.");
+                Assert.Contains("Operator.SendPeriod[0]: 120 / 60", ui.CloseMessageBox());
+                ui.WaitUntil(() => Status(ui) == "Profile not saved to flash no. 1.");
             }
         }
 
@@ -201,6 +206,10 @@ namespace Tests.Program
                 ChoosePort(ui, silent.PortName);
                 ui.Click("getImeiToolStripButton");
                 Assert.Equal("No device answered on port " + silent.PortName + ".", ui.CloseMessageBox());
+                ui.Click("sendProfile1ToolStripButton");
+                Assert.Equal("No device answered on port " + silent.PortName + ".", ui.CloseMessageBox());
+                System.Threading.Thread.Sleep(1000);
+                Assert.Equal("", Status(ui));
 
                 ui.Do(() => GpsSerialPort.Instance.PortName = "/dev/ttyUSB-none");
                 ui.Click("getImeiToolStripButton");
@@ -279,6 +288,23 @@ namespace Tests.Program
                 Assert.Equal(System.IO.File.ReadAllBytes(file), link.Device.ReceivedFile);
                 ui.Press(form.CloseButton);
                 ui.WaitUntil(() => form.IsDisposed || !form.Visible);
+            }
+        }
+
+        [Fact]
+        public void WhileThePortIsBusyNothingIsSentAndTheWindowCloses()
+        {
+            using (DeviceLink silent = new DeviceLink(false))
+            using (Ui ui = new Ui())
+            {
+                FM21XXConfigurator.Protocol.GpsSerialPort.Instance.ReadTimeout = 5000;
+                ui.Do(() => FM21XXConfigurator.Protocol.GpsSerialPort.Instance.PortName = silent.PortName);
+                ui.Click("getImeiToolStripButton");
+                FileTransmissionForm form = Send(ui, Firmware());
+                Assert.Equal("The port is busy.", ui.Do(() => form.StateLabel.Text));
+                ui.Close(form);
+                Assert.False(ui.Do(() => form.Visible));
+                Assert.Equal("No device answered on port " + silent.PortName + ".", ui.CloseMessageBox());
             }
         }
 
