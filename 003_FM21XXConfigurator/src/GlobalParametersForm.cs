@@ -313,13 +313,8 @@ namespace FM21XXConfigurator
                     GlobalParameters newData = manipulator.ReadFile(dialog.FileName);
                     if (newData != null)
                     {
-                        // Rebinding keeps the "Parameters" data member, so the loaded object needs
-                        // the same table layout as the one passed to the constructor.
-                        paramsBindingSrc.DataSource = newData;
-                        // false: only the values are refreshed, not the list schema.
-                        paramsBindingSrc.ResetBindings(false);
-
                         // check all number values in range and show message box / set default value, if value out of range
+                        // (before rebinding: the controls refuse a value out of their range)
 
                         string value = "1";
                         string paramValue = "2";
@@ -428,6 +423,12 @@ namespace FM21XXConfigurator
                                 MessageBox.Show(errorMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
+
+                        // Rebinding keeps the "Parameters" data member, so the loaded object needs
+                        // the same table layout as the one passed to the constructor.
+                        paramsBindingSrc.DataSource = newData;
+                        // false: only the values are refreshed, not the list schema.
+                        paramsBindingSrc.ResetBindings(false);
 
                         infoToolStripStatusLabel.Text = Resources.ParametersLoaded;
                     }

@@ -624,10 +624,14 @@ namespace FM21XXConfigurator
 			this._log = LogManager.GetLogger(GetType());
 			if (this._log.IsDebugEnabled) this._log.Debug("Creating MainForm.");
 
+			// The saved size is read first: the layout in InitializeComponent raises Resize, which
+			// stores the size the form takes there.
+			Size savedSize = new Size(global::FM21XXConfigurator.Properties.Settings.Default.MainFormWidth,
+							global::FM21XXConfigurator.Properties.Settings.Default.MainFormHeight);
+
 			InitializeComponent();
 
-			Size = new Size(global::FM21XXConfigurator.Properties.Settings.Default.MainFormWidth,
-							global::FM21XXConfigurator.Properties.Settings.Default.MainFormHeight);
+			Size = savedSize;
 
 			Location = global::FM21XXConfigurator.Properties.Settings.Default.MainFormLocation;
 			Rectangle workingArea = SystemInformation.WorkingArea;

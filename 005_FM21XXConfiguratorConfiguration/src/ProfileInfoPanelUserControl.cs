@@ -26,7 +26,7 @@ namespace FM21XXConfigurator.Configuration
         {
             _sourceLabel = new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleLeft, Name = "sourceLabel" };
             PortComboBox = new ComboBox { Dock = DockStyle.Right, Width = 200, DropDownStyle = ComboBoxStyle.DropDownList, Name = "portComboBox" };
-            PortComboBox.SelectionChangeCommitted += (s, e) => ChoosePort();
+            PortComboBox.SelectedIndexChanged += (s, e) => ChoosePort();
             Controls.Add(_sourceLabel);
             Controls.Add(new Label { Dock = DockStyle.Right, Text = "Port:", AutoSize = true, TextAlign = System.Drawing.ContentAlignment.MiddleRight });
             Controls.Add(PortComboBox);
@@ -74,10 +74,7 @@ namespace FM21XXConfigurator.Configuration
             FillPorts();
             int saved = PortComboBox.Items.IndexOf(AppConfig.Instance.PortName ?? string.Empty);
             if (saved >= 0)
-            {
                 PortComboBox.SelectedIndex = saved;
-                ChoosePort();
-            }
         }
 
         private void FillPorts()

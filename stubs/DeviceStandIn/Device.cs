@@ -166,6 +166,7 @@ namespace FM21XXConfigurator.DeviceStandIn
             }
             _bootMode = false;
             ReceivedFile = file;
+            Console.WriteLine("Received a file of {0} bytes.", length);
             return Constants.FileReceived;
         }
 
@@ -180,9 +181,16 @@ namespace FM21XXConfigurator.DeviceStandIn
             Device device = new Device();
             if (args.Length >= 3 && args[1] == "--code-version")
                 device.CodeVersion = args[2];
-            using (FileStream input = new FileStream(args[0], FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
-            using (FileStream output = new FileStream(args[0], FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
-                device.Serve(input, output);
+            try
+            {
+                using (FileStream input = new FileStream(args[0], FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+                using (FileStream output = new FileStream(args[0], FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+                    device.Serve(input, output);
+            }
+            catch (IOException)
+            {
+                // The pseudo-terminal has closed: the device is gone.
+            }
         }
     }
 }

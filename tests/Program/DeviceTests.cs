@@ -26,14 +26,16 @@ namespace Tests.Program
             return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        /// <summary>Picks the port in the panel's list, as the user does.</summary>
+        /// <summary>Picks the port in the panel's list with the arrow keys, as a user may.</summary>
         private static void ChoosePort(Ui ui, string portName)
         {
             ComboBox ports = ui.Field<ProfileInfoPanelUserControl>("profileInfoPanelUserControl").PortComboBox;
+            MethodInfo keyDown = typeof(ComboBox).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
             ui.Do(() =>
             {
-                ports.SelectedItem = portName;
-                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ports, new object[] { EventArgs.Empty });
+                ports.Focus();
+                for (int keys = 0; keys < ports.Items.Count && !portName.Equals(ports.SelectedItem); keys++)
+                    keyDown.Invoke(ports, new object[] { new KeyEventArgs(ports.SelectedIndex < ports.Items.IndexOf(portName) ? Keys.Down : Keys.Up) });
             });
         }
 
@@ -151,8 +153,7 @@ namespace Tests.Program
                 ChoosePort(ui, link.PortName);
                 ui.Click("getGlobalParametersToolStripButton");
                 GlobalParametersForm form = ui.WaitForForm<GlobalParametersForm>();
-                TextBox pin = Get<TextBox>(form, "pinTextBox");
-                Assert.Equal("1234", ui.Do(() => pin.Text));
+                Assert.Equal("1234", ui.Do(() => Get<TextBox>(form, "pinTextBox").Text));
                 ui.Do(() =>
                 {
                     ((System.Data.DataSet)Get<BindingSource>(form, "paramsBindingSrc").DataSource).Tables[0].Rows[0]["SIM_PIN"] = "4321";
@@ -160,27 +161,56 @@ namespace Tests.Program
                 });
                 ui.WaitUntil(() => Get<ToolStripStatusLabel>(form, "infoToolStripStatusLabel").Text == "Parameters written.");
                 Assert.Equal("0,4321,6000,600,1", link.Device.Parameters);
-
-                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-                ui.Press(Get<Button>(form, "saveToFileButton"));
-                ui.ChooseFile(file, "Save configuration to file ...");
-                ui.WaitUntil(() => File.Exists(file));
-                Assert.Equal("4321", new GlobalParametersManipulator().ReadFile(file).Tables["Parameters"].Rows[0]["SIM_PIN"]);
-
-                ui.Press(Get<Button>(form, "loadDefaultsButton"));
-                ui.WaitUntil(() => pin.Text == "");
-
-                string outOfRange = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-                File.WriteAllText(outOfRange, File.ReadAllText(file).Replace("<SLEEP_TMO>600<", "<SLEEP_TMO>0<"));
-                ui.Press(Get<Button>(form, "loadFromFileButton"));
-                ui.ChooseFile(outOfRange, "Load parameters from file ...");
-                Assert.StartsWith("[Sleep timeout] = 0 is out of range [1 - 260000].", ui.CloseMessageBox());
-                ui.WaitUntil(() => Get<ToolStripStatusLabel>(form, "infoToolStripStatusLabel").Text == "Parameters loaded.");
-                Assert.Equal(259200m, ui.Do(() => Get<NumericUpDown>(form, "SleepTMONumericUpDown").Value));
-                Assert.Equal("4321", ui.Do(() => pin.Text));
-
                 ui.Press(Get<Button>(form, "closeButton"));
                 ui.WaitUntil(() => form.IsDisposed || !form.Visible);
+            }
+        }
+
+        /// <summary>The parameters dialog over the main window, as it opens after a read.</summary>
+        private static GlobalParametersForm ParametersDialog(Ui ui, GlobalParameters parameters)
+        {
+            ui.Post(() => new GlobalParametersForm(parameters).Show(ui.Form));
+            return ui.WaitForForm<GlobalParametersForm>();
+        }
+
+        [Fact]
+        public void AParametersFileValueOutOfRangeIsReplacedByItsDefaultAndSavedSo()
+        {
+            GlobalParameters parameters = GlobalParameters.Default;
+            parameters.Tables[0].Rows[0]["REC_REFR_TMO"] = 300000;
+            parameters.Tables[0].Rows[0]["SIM_PIN"] = "4321";
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            new GlobalParametersManipulator().WriteFile(parameters, file);
+            using (Ui ui = new Ui())
+            {
+                GlobalParametersForm form = ParametersDialog(ui, GlobalParameters.Default);
+                ui.Press(Get<Button>(form, "loadFromFileButton"));
+                ui.ChooseFile(file, "Load parameters from file ...");
+                Assert.Equal("[Record Refresh timeout] = 300000 is out of range [0 - 259200].\r\nValue will be set to default [6000].", ui.CloseMessageBox());
+                ui.WaitUntil(() => Get<ToolStripStatusLabel>(form, "infoToolStripStatusLabel").Text == "Parameters loaded.");
+                Assert.Equal(6000m, ui.Do(() => Get<NumericUpDown>(form, "RecRefreshTmoNumericUpDown").Value));
+                Assert.Equal("4321", ui.Do(() => Get<TextBox>(form, "pinTextBox").Text));
+
+                string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+                ui.Press(Get<Button>(form, "saveToFileButton"));
+                ui.ChooseFile(saved, "Save configuration to file ...");
+                ui.WaitUntil(() => Get<ToolStripStatusLabel>(form, "infoToolStripStatusLabel").Text == "Parameters saved.");
+                Assert.Equal(6000, new GlobalParametersManipulator().ReadFile(saved).Tables[0].Rows[0]["REC_REFR_TMO"]);
+                ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void LoadDefaultsShowsTheDefaultParameters()
+        {
+            GlobalParameters parameters = GlobalParameters.Default;
+            parameters.Tables[0].Rows[0]["SIM_PIN"] = "4321";
+            using (Ui ui = new Ui())
+            {
+                GlobalParametersForm form = ParametersDialog(ui, parameters);
+                ui.Press(Get<Button>(form, "loadDefaultsButton"));
+                ui.WaitUntil(() => Get<TextBox>(form, "pinTextBox").Text == "");
+                ui.Close(form);
             }
         }
 

@@ -48,7 +48,8 @@ namespace Tests.Program
         public void Dispose()
         {
             FM21XXConfigurator.Protocol.GpsSerialPort.Instance.Close();
-            try { _socat.Kill(); } catch (InvalidOperationException) { }
+            // Terminated, not killed, so that socat removes its links.
+            Process.Start("kill", _socat.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)).WaitForExit();
             _socat.WaitForExit();
             _input.Dispose();
             _output.Dispose();

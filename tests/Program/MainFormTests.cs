@@ -177,7 +177,7 @@ namespace Tests.Program
             Assert.Equal(new Size(700, 500), new Size(FM21XXConfigurator.Properties.Settings.Default.MainFormWidth, FM21XXConfigurator.Properties.Settings.Default.MainFormHeight));
             using (Ui ui = new Ui())
             {
-                Assert.Equal(new Point(40, 30), ui.Do(() => ui.Form.Location));
+                Assert.Equal(new Rectangle(40, 30, 700, 500), ui.Do(() => ui.Form.Bounds));
             }
         }
     }
