@@ -38,7 +38,8 @@ namespace FM21XXConfigurator.Protocol
         private static readonly string[] parameterColumns = { "RecordSearch", "SIM_PIN", "REC_REFR_TMO", "SLEEP_TMO", "MOVE_DETECT" };
 
         private readonly object _lock = new object();
-        private SerialPort _port;
+        private volatile SerialPort _port;
+        private Thread _reader;
         private BlockingCollection<string> _replies;
         private string _portName;
         private volatile bool _busy;
@@ -105,6 +106,9 @@ namespace FM21XXConfigurator.Protocol
             _port = null;
             if (port == null)
                 return false;
+            // The reader stops first (within its 200 ms wait): a read after the port has closed
+            // could reach whatever file takes over its descriptor.
+            _reader.Join();
             try
             {
                 port.Close();
@@ -360,10 +364,11 @@ namespace FM21XXConfigurator.Protocol
                     port.ReadTimeout = 200;
                     port.WriteTimeout = ReadTimeout;
                     port.Open();
-                    _port = port;
                     _replies = new BlockingCollection<string>();
                     BlockingCollection<string> replies = _replies;
-                    new Thread(() => ReadReplies(port, replies)) { IsBackground = true, Name = "GpsSerialPort reader" }.Start();
+                    _reader = new Thread(() => ReadReplies(port, replies)) { IsBackground = true, Name = "GpsSerialPort reader" };
+                    _port = port;
+                    _reader.Start();
                 }
                 catch (Exception)
                 {
@@ -380,14 +385,14 @@ namespace FM21XXConfigurator.Protocol
             return true;
         }
 
-        /// <summary>Reads reply lines until the port closes.</summary>
-        private static void ReadReplies(SerialPort port, BlockingCollection<string> replies)
+        /// <summary>Reads reply lines until the port is closed.</summary>
+        private void ReadReplies(SerialPort port, BlockingCollection<string> replies)
         {
             byte[] buffer = new byte[1024];
             Decoder decoder = Encoding.UTF8.GetDecoder();
             char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
             StringBuilder line = new StringBuilder();
-            while (port.IsOpen)
+            while (_port == port)
             {
                 int count;
                 try

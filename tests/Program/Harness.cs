@@ -25,6 +25,7 @@ namespace Tests.Program
         private readonly FileStream _input;
         private readonly FileStream _output;
         private readonly string _deviceEnd;
+        private readonly Thread _serve;
 
         public DeviceLink(bool serve = true)
         {
@@ -38,7 +39,10 @@ namespace Tests.Program
             _input = new FileStream(_deviceEnd, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
             _output = new FileStream(_deviceEnd, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
             if (serve)
-                new Thread(() => { try { Device.Serve(_input, _output); } catch (IOException) { } }) { IsBackground = true }.Start();
+            {
+                _serve = new Thread(() => { try { Device.Serve(_input, _output); } catch (IOException) { } }) { IsBackground = true };
+                _serve.Start();
+            }
         }
 
         public string PortName { get; private set; }
@@ -51,6 +55,10 @@ namespace Tests.Program
             // Terminated, not killed, so that socat removes its links.
             Process.Start("kill", _socat.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)).WaitForExit();
             _socat.WaitForExit();
+            // The stand-in's read ends with the pty; only then are its files closed, so that no read
+            // reaches a file that takes over their descriptors.
+            if (_serve != null)
+                _serve.Join();
             _input.Dispose();
             _output.Dispose();
         }
