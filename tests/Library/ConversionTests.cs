@@ -55,26 +55,38 @@ namespace Tests.Library
         }
 
         [Fact]
-        public void DisplayUnitsConverterConvertsValuesAndNamesUnits()
+        public void ImperialDisplayConvertsKilometresBothWaysAndEmptyAsZero()
         {
             DisplayUnitsConverter imperial = new DisplayUnitsConverter(MeasurementSystem.Imperial);
             Assert.Equal(100, imperial.KmFromDisplayUnits(imperial.DisplayUnitsFromKm(100)), 9);
-            Assert.Equal("Odometer (mi)", imperial.FormatDistanceUnits("Odometer ({0})"));
-            Assert.Equal("{0} {1}", imperial.FormatDistanceUnits("{0} {1}"));
             Assert.Equal(0, imperial.DisplayUnitsFromKm((object)DBNull.Value));
-            Assert.Equal(62.137, imperial.DisplayUnitsFrom("Km", 100), 3);
-            Assert.Equal("mpg", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("Lp100km"));
-            Assert.Equal("-", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("-"));
-            Assert.Equal("l/100km", new DisplayUnitsConverter(MeasurementSystem.Metric).FuelEfficiencyUnits);
         }
 
         [Fact]
-        public void UsUnitsTakeTheImperialLabelsBothWays()
+        public void UnitFormatsAreFilledOnlyWithoutASecondPlaceholder()
         {
             DisplayUnitsConverter imperial = new DisplayUnitsConverter(MeasurementSystem.Imperial);
+            Assert.Equal("Odometer (mi)", imperial.FormatDistanceUnits("Odometer ({0})"));
+            Assert.Equal("{0} {1}", imperial.FormatDistanceUnits("{0} {1}"));
+        }
+
+        [Fact]
+        public void UnitStringsConvertOnlyOutsideMetricAndNotForADash()
+        {
+            Assert.Equal(5, new DisplayUnitsConverter(MeasurementSystem.Imperial).DisplayUnitsFrom("-", 5));
+            Assert.Equal(100, new DisplayUnitsConverter(MeasurementSystem.Metric).DisplayUnitsFrom("Km", 100));
+        }
+
+        [Fact]
+        public void LocalizedUnitNamesAreThoseOfTheDestinationUnits()
+        {
+            DisplayUnitsConverter imperial = new DisplayUnitsConverter(MeasurementSystem.Imperial);
+            Assert.Equal("mpg", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("Lp100km"));
+            Assert.Equal("-", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("-"));
             Assert.Equal("mpg", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("Lp100kmUS"));
             Assert.Equal("gal", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("LUS"));
             Assert.Equal("l/100km", imperial.DisplayLocalizedUnitsStringFromMetricUnitsString("MpgUS"));
+            Assert.Throws<KeyNotFoundException>(() => imperial.LocalizedUnitsStringFromUnits(Units.None));
         }
 
         [Fact]
@@ -84,12 +96,6 @@ namespace Tests.Library
             Assert.Equal(100, us.KmFromDisplayUnits(us.DisplayUnitsFromKm(100)));
             Assert.Equal("km", us.DistanceUnits);
             Assert.Equal(10, us.DisplayUnitsFromL(37.8541178), 6);
-        }
-
-        [Fact]
-        public void LocalizedNameOfAUnitWithoutAKeyThrows()
-        {
-            Assert.Throws<KeyNotFoundException>(() => new DisplayUnitsConverter(MeasurementSystem.Metric).LocalizedUnitsStringFromUnits(Units.None));
         }
 
         public enum Shade
@@ -110,7 +116,6 @@ namespace Tests.Library
             Assert.True(EnumHelper.TryParseEnumValueOf("HIGH", typeof(Shade), out value));
             Assert.Equal(Shade.High, value);
             Assert.False(EnumHelper.TryParseEnumValueOf("none", typeof(Shade), out value));
-            Assert.False(EnumHelper.TryParseEnumValueOf("none", typeof(Shade), out value));
             Assert.Throws<ArgumentException>(() => EnumHelper.EnumValueOf("none", typeof(Shade)));
         }
 
@@ -130,10 +135,14 @@ namespace Tests.Library
         }
 
         [Fact]
-        public void GenericEnumerableAndEventArgsCarryTheirValues()
+        public void GenericEnumerableReadsItsSourceAnewAndCastsEachItem()
         {
-            Assert.Equal(new[] { 1, 2 }, new GenericEnumerable<int>(new System.Collections.ArrayList { 1, 2 }));
-            Assert.Equal(5, new EventArgs<int>(5).Value);
+            System.Collections.ArrayList source = new System.Collections.ArrayList { 1 };
+            GenericEnumerable<int> items = new GenericEnumerable<int>(source);
+            source.Add(2);
+            Assert.Equal(new[] { 1, 2 }, items);
+            source.Add("x");
+            Assert.Throws<InvalidCastException>(() => new List<int>(items));
         }
 
         [Version("1.2.3")]

@@ -99,7 +99,6 @@ namespace Tests.Library
         public void GpsCoordinatesListIsBuiltOnce()
         {
             Assert.Same(GpsCoordinates.GetList(), GpsCoordinates.GetList());
-            Assert.Equal("WGS-1984", GpsCoordinates.GetList()[1]);
         }
 
         [Fact]

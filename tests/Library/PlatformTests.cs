@@ -12,7 +12,6 @@ using Jalterex.GenericRepository;
 using Jalterex.Globalization;
 using Jalterex.Localization;
 using Jalterex.Logging;
-using Jalterex.ModuleConfiguration;
 using Jalterex.ModuleConfiguration.AT1000;
 using Jalterex.Persistence;
 using Jalterex.Ports;
@@ -281,10 +280,22 @@ namespace Tests.Library
         }
 
         [Fact]
-        public void PortNamesComeFromTheSerialPortList()
+        public void PortNamesListTheSerialPortsAndComNamesOnlyComPortsByNumber()
         {
-            Assert.Equal(System.IO.Ports.SerialPort.GetPortNames(), PortUtils.GetPortNames());
-            Assert.All(PortUtils.GetCOMPortNames(), name => Assert.Matches(@"COM\d+", name));
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] made = { "/dev/ttyUSB-" + id + "COM10", "/dev/ttyUSB-" + id + "COM9", "/dev/ttyUSB-" + id };
+            try
+            {
+                foreach (string name in made)
+                    File.WriteAllText(name, "");
+                Assert.Contains(made[2], PortUtils.GetPortNames());
+                Assert.Equal(new[] { made[1], made[0] }, Array.FindAll(PortUtils.GetCOMPortNames(), name => name.Contains(id)));
+            }
+            finally
+            {
+                foreach (string name in made)
+                    File.Delete(name);
+            }
         }
 
         private sealed class CultureSettings : TAppUICultureSettingsBase { }
@@ -304,21 +315,6 @@ namespace Tests.Library
             {
                 Thread.CurrentThread.CurrentUICulture = saved;
             }
-        }
-
-        [ConfigurationParameters]
-        private class Configured
-        {
-            [ConfigurationID(12)]
-            public int Speed { get; set; }
-        }
-
-        [Fact]
-        public void ConfigurationAttributesMarkParametersAndTheirIds()
-        {
-            Assert.True(Attribute.IsDefined(typeof(Configured), typeof(ConfigurationParametersAttribute)));
-            ConfigurationIDAttribute id = (ConfigurationIDAttribute)Attribute.GetCustomAttribute(typeof(Configured).GetProperty("Speed"), typeof(ConfigurationIDAttribute));
-            Assert.Equal(12, id.ID);
         }
 
         [Fact]

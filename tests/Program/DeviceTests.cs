@@ -119,7 +119,7 @@ namespace Tests.Program
         }
 
         [Fact]
-        public void ImeiFirmwareResetAndActualProfileComeFromTheDevice()
+        public void GetImeiShowsTheDevicesImei()
         {
             using (DeviceLink link = new DeviceLink())
             using (Ui ui = new Ui())
@@ -129,16 +129,43 @@ namespace Tests.Program
                 ImeiForm imei = ui.WaitForForm<ImeiForm>();
                 Assert.Equal("356307042441013", ui.Do(() => imei.TextBox.Text));
                 ui.Close(imei);
+            }
+        }
 
+        [Fact]
+        public void GetFirmwareVersionShowsTheDevicesVersion()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
                 ui.Click("getFirmwareToolStripButton");
                 FirmwareForm firmware = ui.WaitForForm<FirmwareForm>();
                 Assert.Equal("FM2100 01.02.03", ui.Do(() => firmware.TextBox.Text));
                 ui.Close(firmware);
+            }
+        }
 
+        [Fact]
+        public void ResetDeviceResetsIt()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
                 ui.Click("resetDeviceToolStripMenuItem");
                 Assert.Equal("Device reset done.", ui.CloseMessageBox());
                 Assert.True(link.Device.Resets);
+            }
+        }
 
+        [Fact]
+        public void GetActualProfileShowsTheDevicesProfileNumber()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
                 ui.Handle("getActualProfileToolStripMenuItem_Click");
                 Assert.Equal("Actual profile = 1", ui.CloseMessageBox());
             }
@@ -228,7 +255,7 @@ namespace Tests.Program
         }
 
         [Fact]
-        public void NoDeviceNoPortNoReplyAndAnUnreadableReplyAreReported()
+        public void NoDeviceOrNoPortIsReportedAndNothingIsSaved()
         {
             using (DeviceLink silent = new DeviceLink(false))
             using (Ui ui = new Ui())
@@ -244,21 +271,27 @@ namespace Tests.Program
                 ui.Do(() => GpsSerialPort.Instance.PortName = "/dev/ttyUSB-none");
                 ui.Click("getImeiToolStripButton");
                 Assert.Equal("Port /dev/ttyUSB-none could not be opened.", ui.CloseMessageBox());
+            }
+        }
 
-                using (DeviceLink link = new DeviceLink())
-                {
-                    ui.Do(() => GpsSerialPort.Instance.PortName = link.PortName);
-                    link.Device.Mute = true;
-                    ui.Click("getImeiToolStripButton");
-                    Assert.Equal("The device did not answer in time.", ui.CloseMessageBox());
+        [Fact]
+        public void NoReplyInTimeAndAnUnreadableProfileAreReported()
+        {
+            using (DeviceLink link = new DeviceLink())
+            using (Ui ui = new Ui())
+            {
+                ChoosePort(ui, link.PortName);
+                link.Device.Mute = true;
+                ui.Click("sendProfile1ToolStripButton");
+                Assert.Equal("The device did not answer in time.", ui.CloseMessageBox());
 
-                    link.Device.Mute = false;
-                    link.Device.Garbled = true;
-                    ui.Do(() => Shown(ui).Gsm.Rows[0]["Gsm"] = "mine");
-                    ui.Click("profile0ToolStripMenuItem");
-                    ui.WaitUntil(() => Status(ui) == "The device sent a profile that could not be read.");
-                    ui.WaitUntil(() => "mine".Equals(Shown(ui).Gsm.Rows[0]["Gsm"]));
-                }
+                // What follows is an ordinary read, not the failed write's read-back.
+                link.Device.Mute = false;
+                link.Device.Garbled = true;
+                ui.Do(() => Shown(ui).Gsm.Rows[0]["Gsm"] = "mine");
+                ui.Click("profile0ToolStripMenuItem");
+                ui.WaitUntil(() => Status(ui) == "The device sent a profile that could not be read.");
+                ui.WaitUntil(() => "mine".Equals(Shown(ui).Gsm.Rows[0]["Gsm"]));
             }
         }
 

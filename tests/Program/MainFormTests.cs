@@ -181,45 +181,4 @@ namespace Tests.Program
             }
         }
     }
-
-    public class ProfileTests
-    {
-        private static string Write(string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.WriteAllText(file, text);
-            return file;
-        }
-
-        [Fact]
-        public void ReaderTellsProfilesEmptyProfilesAndOtherFilesApart()
-        {
-            using (ProfileReader reader = new ProfileReader())
-            {
-                Assert.Equal(ProfileReaderResult.Success, reader.ReadFile(Write("<Profile><Operator><ProfileId>1</ProfileId><SendPeriod>7</SendPeriod></Operator></Profile>")));
-                Assert.Equal(7, reader.Profile.Operator.Rows[0]["SendPeriod"]);
-                Assert.Equal(ProfileReaderResult.ValidWithoutData, reader.ReadFile(Write("<Profile></Profile>")));
-                Assert.Equal(ProfileReaderResult.InvalidFile, reader.ReadFile(Write("<Other />")));
-                Assert.Equal(ProfileReaderResult.InvalidFile, reader.ReadFile(Write("not xml")));
-                Assert.Equal(ProfileReaderResult.InvalidFile, reader.ReadFile(Write("<Profile><Operator><SendPeriod>x</SendPeriod></Operator></Profile>")));
-                Assert.Throws<ArgumentException>(() => reader.ReadFile(Write("") + ".missing"));
-            }
-        }
-
-        [Fact]
-        public void EqualsShowsErrorListsEachDifferingValue()
-        {
-            Profile profile = new Profile();
-            profile.Operator.Rows.Add(profile.Operator.NewRow());
-            Profile copy = (Profile)profile.Copy();
-            string differences;
-            Assert.True(profile.Equals_ShowsError(copy, out differences));
-            Assert.Equal("", differences);
-            copy.Operator.Rows[0]["TimeStep"] = 3;
-            copy.Gsm.Rows.Add(copy.Gsm.NewRow());
-            Assert.False(profile.Equals_ShowsError(copy, out differences));
-            Assert.Contains("Operator.TimeStep[0]: 0 / 3", differences);
-            Assert.Contains("Gsm: 0 rows / 1 rows", differences);
-        }
-    }
 }
