@@ -89,6 +89,12 @@ namespace Tests.Program
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
                 ready.WaitOne();
+                // The window thread ends before the test domain unloads, so that no paint is aborted halfway.
+                AppDomain.CurrentDomain.DomainUnload += (s, e) =>
+                {
+                    marshal.BeginInvoke(new MethodInvoker(Application.ExitThread));
+                    thread.Join(10000);
+                };
             }
             ManualResetEvent shown = new ManualResetEvent(false);
             ManualResetEvent created = new ManualResetEvent(false);
