@@ -298,6 +298,53 @@ namespace Tests.Library
             }
         }
 
+        /// <summary>
+        /// Runs a test against the SetupAPI stand-in (stubs/setupapi.c) with these devices: ports of both
+        /// classes out of order, a USB device with no PortName and a port with no bus type.
+        /// </summary>
+        private static void WithSetupApiDevices(Action test)
+        {
+            string comPort = PortUtils.GUID_DEVINTERFACE_COMPORT.ToString(), usb = PortUtils.GUID_DEVINTERFACE_USB_DEVICE.ToString();
+            string devices = Path.GetTempFileName();
+            File.WriteAllLines(devices, new[] { comPort + "|ACPI\\PNP0501\\10|COM10|1", usb + "|USB\\VID_0403\\9|COM9|15",
+                usb + "|USB\\ROOT_HUB\\0||15", comPort + "|ACPI\\PNP0501\\2|COM2|5", comPort + "|ACPI\\PNP0501\\5|COM5|" });
+            Environment.SetEnvironmentVariable("SETUPAPI_DEVICES", devices);
+            try
+            {
+                test();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SETUPAPI_DEVICES", null);
+                File.Delete(devices);
+            }
+        }
+
+        [Fact]
+        public void EnumeratedComPortsComeInNumberOrderWithTheirBusTypes()
+        {
+            WithSetupApiDevices(() => Assert.Equal(new[] { "COM2 PCIBus", "COM9 PNPBus", "COM10 Isa" },
+                PortUtils.EnumerateCOMPorts().ConvertAll(port => port.Key + " " + port.Value)));
+            Assert.Empty(PortUtils.EnumerateCOMPorts());
+        }
+
+        [Fact]
+        public void EnumeratedComPortNamesComeInNumberOrder()
+        {
+            WithSetupApiDevices(() => Assert.Equal(new[] { "COM2", "COM5", "COM9", "COM10" }, PortUtils.EnumerateCOMPortNames()));
+        }
+
+        [Fact]
+        public void PortNameIsFoundByTheDevicesInstanceId()
+        {
+            WithSetupApiDevices(() =>
+            {
+                Assert.Equal("COM9", PortUtils.GetPortName("USB\\VID_0403\\9", PortUtils.GUID_DEVINTERFACE_USB_DEVICE));
+                Assert.Equal("", PortUtils.GetPortName("USB\\ROOT_HUB\\0", PortUtils.GUID_DEVINTERFACE_USB_DEVICE));
+                Assert.Equal("", PortUtils.GetPortName("USB\\VID_0403\\1", PortUtils.GUID_DEVINTERFACE_USB_DEVICE));
+            });
+        }
+
         private sealed class CultureSettings : TAppUICultureSettingsBase { }
 
         [Fact]
