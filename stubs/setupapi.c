@@ -7,7 +7,7 @@
  * SetupDiGetClassDevs; no file, or an unreadable one, gives INVALID_HANDLE_VALUE.
  * Build (Mono loads setupapi.dll as libsetupapi.so and advapi32.dll as libadvapi32.so):
  *     gcc -shared -fPIC -o libsetupapi.so setupapi.c
- *     gcc -shared -fPIC -o libadvapi32.so setupapi.c */
+ *     cp libsetupapi.so libadvapi32.so */
 #define _DEFAULT_SOURCE
 #include <stdint.h>
 #include <stdio.h>
