@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 
 namespace Jalterex
 {
@@ -19,8 +20,10 @@ namespace Jalterex
         public static string StringValueOf(Enum value)
         {
             // GetField returns null for a value that is not a named member, such as a combined or
-            // undefined number, and the next line then throws.
+            // undefined number, which is then returned as text.
             FieldInfo fi = value.GetType().GetField(value.ToString());
+            if (fi == null)
+                return value.ToString();
             DescriptionAttribute[] attributes = (DescriptionAttribute[])fi.GetCustomAttributes(typeof(DescriptionAttribute), false);
             if (attributes.Length > 0)
             {
@@ -33,7 +36,8 @@ namespace Jalterex
         }
 
         /// <summary>
-        /// Cache keyed by the enum value; it is public and not synchronized.
+        /// Cache keyed by the enum value; it is public, and the helper's own methods use it one
+        /// thread at a time.
         /// </summary>
         public static Dictionary<Enum, List<string>> StringValuesOfEnumCache = new Dictionary<Enum, List<string>>();
 
@@ -44,6 +48,7 @@ namespace Jalterex
         /// </summary>
         /// <param name="value"></param>
         /// <returns>The string value from the associated Description-Attribute of the enum member</returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static List<string> StringValuesOf(Enum value)
         {
             // A cached list is returned as the same instance, so a caller that changes it changes
@@ -52,14 +57,16 @@ namespace Jalterex
                 return StringValuesOfEnumCache[value];
 
             List<string> strs = new List<string>();
+            // A value that is not a named member, such as a combined flags value, has no field and
+            // so only its text.
             FieldInfo fi = value.GetType().GetField(value.ToString());
-            DescriptionAttribute[] attributes = (DescriptionAttribute[])fi.GetCustomAttributes(typeof(DescriptionAttribute), false);
+            DescriptionAttribute[] attributes = fi == null ? new DescriptionAttribute[0] : (DescriptionAttribute[])fi.GetCustomAttributes(typeof(DescriptionAttribute), false);
             if (attributes.Length > 0)
             {
                 strs.Add(attributes[0].Description);
             }
 
-            MultipleDescriptionAttribute[] multipleAttributes = (MultipleDescriptionAttribute[])fi.GetCustomAttributes(typeof(MultipleDescriptionAttribute), false);
+            MultipleDescriptionAttribute[] multipleAttributes = fi == null ? new MultipleDescriptionAttribute[0] : (MultipleDescriptionAttribute[])fi.GetCustomAttributes(typeof(MultipleDescriptionAttribute), false);
             if(multipleAttributes.Length > 0)
             {
                 foreach (MultipleDescriptionAttribute attribute in multipleAttributes)
@@ -115,9 +122,12 @@ namespace Jalterex
         /// <param name="enumType"></param>
         /// <param name="enumObject"></param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static bool TryParseEnumValueOf(string value, Type enumType, out object enumObject)
         {
             enumObject = null;
+            if (value == null)
+                return false;
             if (EnumTypeValueNameCache.ContainsKey(enumType))
             {
                 // A null value is a cached miss, so an input that did not match once returns false
@@ -159,6 +169,7 @@ namespace Jalterex
         /// <summary>
         /// Clears the internal cache of all tried value parsing.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void ClearCache()
         {
             StringValuesOfEnumCache.Clear();

@@ -30,11 +30,9 @@ namespace Jalterex
                 // conversion operators are not applied.
                 res = input as TOutput;
 
-                // The exception message names the base types of both sides, not the types
-                // themselves.
                 if (res == null)
                     throw new InvalidCastException(
-                        string.Format(CultureInfo.CurrentCulture, "From type {0} to {1}", input.GetType().BaseType, typeof(TOutput).BaseType));
+                        string.Format(CultureInfo.CurrentCulture, "From type {0} to {1}", input.GetType(), typeof(TOutput)));
             }
             return res;
         }

@@ -476,6 +476,7 @@ namespace FM21XXConfigurator
             // Detaches these handlers from the shared port instance before closing, so its later
             // events do not reach the closed form through them.
             port.ParametersWritten -= port_ParametersWritten;
+            port.ModemSetup -= port_ModemSetup;
             port.Timeout -= port_Timeout;
             port.DeviceFound -= port_DeviceFound;
             port.Error -= port_Error;

@@ -1067,9 +1067,10 @@ namespace FM21XXConfigurator
 					}
 					catch (Exception ex)
 					{
-						// Errors are only logged. No message is shown and the backup is not
-						// restored here.
+						// A file that cannot be read is reported, and the profile before it is kept.
 						this._log.ErrorFormat("LoadProfileFromFile(). {0}", ex);
+						RtlAwareMessageBox.Show(this, ex.Message, Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						RestoreProfileBackup();
 					}
 				}
 				else // dialog cancelled
@@ -1199,8 +1200,9 @@ namespace FM21XXConfigurator
 						}
 						catch (Exception ex)
 						{
-							// Failures are only logged; the status strip keeps its previous text.
+							// A failure is reported; the status strip keeps its previous text.
 							this._log.ErrorFormat("SaveProfileToFile(). {0}", ex);
+							RtlAwareMessageBox.Show(this, ex.Message, Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
 					}// end-if ok
 				}//end-using

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Jalterex;
 using Jalterex.Globalization;
 using Jalterex.IO;
@@ -117,6 +118,21 @@ namespace Tests.Library
             Assert.Equal(Shade.High, value);
             Assert.False(EnumHelper.TryParseEnumValueOf("none", typeof(Shade), out value));
             Assert.Throws<ArgumentException>(() => EnumHelper.EnumValueOf("none", typeof(Shade)));
+            Assert.Equal("5", EnumHelper.StringValueOf((Shade)5));
+            Assert.Equal(new[] { "7" }, EnumHelper.StringValuesOf((Shade)7));
+        }
+
+        [Fact]
+        public void EnumHelperCachesHoldOnManyThreads()
+        {
+            System.Threading.Tasks.Parallel.For(0, 4000, i =>
+            {
+                if (i % 50 == 0)
+                    EnumHelper.ClearCache();
+                object value;
+                Assert.True(EnumHelper.TryParseEnumValueOf(i % 2 == 0 ? "Pale" : "High", typeof(Shade), out value));
+                Assert.Equal(i % 2 == 0 ? "Low" : "High", EnumHelper.StringValuesOf((Shade)(i % 2)).Last());
+            });
         }
 
         private enum Other { A = 1, B = 2 }

@@ -77,6 +77,8 @@ namespace Tests.Library
             Assert.Equal(2, place.FindAll(PlaceFieldType.Street).Count);
             Assert.Equal("Main (0.4), Side (0.9)", place.ToString("{1:d}"));
             Assert.Equal("Main 5", place.ToString("{&2}"));
+            place.Fields.Add(new PlaceField("Nowhere", PlaceFieldType.None, 2));
+            Assert.Equal("", place.ToString("{3:d}"));
         }
 
         [Fact]
@@ -84,6 +86,7 @@ namespace Tests.Library
         {
             Place place = StreetPlace();
             Assert.Equal("Main 5", place.ToString("{1~&2}"));
+            Assert.Equal("5", place.ToString("{&2&1~1}"));
             Assert.Equal("", new Place().ToString("{1|2}"));
         }
 

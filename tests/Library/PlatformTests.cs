@@ -70,6 +70,10 @@ namespace Tests.Library
             Assert.Equal(new DateTime(2026, 1, 3, 15, 0, 0), days[2].Value);
             Assert.Empty(TimeZoneUtils.SplitToDays(from, from, here));
             Assert.Equal(2, TimeZoneUtils.SplitToDays2(from, new DateTime(2026, 1, 2, 12, 0, 0), here).Count);
+            Jalterex.Globalization.TimeZoneInfo vilnius = new Jalterex.Globalization.TimeZoneInfo("Europe/Vilnius");
+            Assert.Equal(from + TimeSpan.FromHours(2) - TimeZoneUtils.GetUtcOffset(here, from), TimeZoneUtils.SplitToDays2(from, new DateTime(2026, 1, 2, 12, 0, 0), vilnius)[0].Key);
+            List<KeyValuePair<DateTime, DateTime>> hours = TimeZoneUtils.SplitToIntervalsFromTimeSpan(new DateTime(2026, 1, 1, 22, 30, 0), new DateTime(2026, 1, 2, 1, 0, 0), here, TimeSpan.FromHours(1));
+            Assert.Equal(new[] { 23, 0, 1 }, hours.ConvertAll(piece => piece.Value.Hour));
         }
 
         [Fact]
@@ -147,11 +151,13 @@ namespace Tests.Library
             outer.Open();
             IDbTran tran = new SqliteTran(outer.BeginTransaction());
             tran.Add(notes);
+            tran.Add(notes);
             Assert.True(tran.Contain(notes));
             Assert.Throws<DbaLayerException>(() => ((IDbTran)new SqliteTran(new SqliteConnection("Data Source=:memory:").OpenAndBegin())).Add(notes));
             notes.Add("inside");
             tran.Rollback();
             tran.Dispose();
+            Assert.Equal(ConnectionState.Closed, outer.State);
             Assert.Equal(1, Count(connectionString));
             notes.Add("after");
             Assert.Equal(2, Count(connectionString));
@@ -235,6 +241,8 @@ namespace Tests.Library
             IScopedStorage domain = new AppDomainScopedStorage();
             domain["k"] = 1;
             Assert.Equal(1, new AppDomainScopedStorage()["k"]);
+            System.Threading.Tasks.Parallel.For(0, 20000, i => domain["k" + i] = domain["k" + (i / 2)]);
+            Assert.Equal(1, domain["k"]);
 
             IScopedStorage thread = new ThreadScopedStorage();
             thread["k"] = 2;
@@ -300,14 +308,15 @@ namespace Tests.Library
 
         /// <summary>
         /// Runs a test against the SetupAPI stand-in (stubs/setupapi.c) with these devices: ports of both
-        /// classes out of order, a USB device with no PortName and a port with no bus type.
+        /// classes out of order, a USB device with no PortName, a port with no bus type and a virtual port
+        /// whose name has no COM number.
         /// </summary>
         private static void WithSetupApiDevices(Action test)
         {
             string comPort = PortUtils.GUID_DEVINTERFACE_COMPORT.ToString(), usb = PortUtils.GUID_DEVINTERFACE_USB_DEVICE.ToString();
             string devices = Path.GetTempFileName();
             File.WriteAllLines(devices, new[] { comPort + "|ACPI\\PNP0501\\10|COM10|1", usb + "|USB\\VID_0403\\9|COM9|15",
-                usb + "|USB\\ROOT_HUB\\0||15", comPort + "|ACPI\\PNP0501\\2|COM2|5", comPort + "|ACPI\\PNP0501\\5|COM5|" });
+                usb + "|USB\\ROOT_HUB\\0||15", comPort + "|ACPI\\PNP0501\\2|COM2|5", comPort + "|ACPI\\PNP0501\\5|COM5|", comPort + "|ROOT\\PORTS\\0|CNCA0|15" });
             Environment.SetEnvironmentVariable("SETUPAPI_DEVICES", devices);
             try
             {
@@ -323,7 +332,7 @@ namespace Tests.Library
         [Fact]
         public void EnumeratedComPortsComeInNumberOrderWithTheirBusTypes()
         {
-            WithSetupApiDevices(() => Assert.Equal(new[] { "COM2 PCIBus", "COM9 PNPBus", "COM10 Isa" },
+            WithSetupApiDevices(() => Assert.Equal(new[] { "CNCA0 PNPBus", "COM2 PCIBus", "COM5 InterfaceTypeUndefined", "COM9 PNPBus", "COM10 Isa" },
                 PortUtils.EnumerateCOMPorts().ConvertAll(port => port.Key + " " + port.Value)));
             Assert.Empty(PortUtils.EnumerateCOMPorts());
         }
@@ -331,7 +340,7 @@ namespace Tests.Library
         [Fact]
         public void EnumeratedComPortNamesComeInNumberOrder()
         {
-            WithSetupApiDevices(() => Assert.Equal(new[] { "COM2", "COM5", "COM9", "COM10" }, PortUtils.EnumerateCOMPortNames()));
+            WithSetupApiDevices(() => Assert.Equal(new[] { "CNCA0", "COM2", "COM5", "COM9", "COM10" }, PortUtils.EnumerateCOMPortNames()));
         }
 
         [Fact]
@@ -372,6 +381,9 @@ namespace Tests.Library
             IProfileSet set = ProfileSetLoader.LoadFromFile(file, new Version(1, 0));
             Assert.Equal("1.0", ((DataSet)set).Tables["Parameters"].Rows[0]["Version"]);
             Assert.Throws<InvalidOperationException>(() => ProfileSetLoader.Load(new DataSet(), new Version(1, 0)));
+            Assert.Throws<InvalidOperationException>(() => ProfileSetLoader.LoadFromFile(file, new Version(2, 0)));
+            File.WriteAllText(file, "<ProfileSet><Parameters><Version>1.1</Version></Parameters></ProfileSet>");
+            Assert.Throws<InvalidOperationException>(() => ProfileSetLoader.LoadFromFile(file, new Version(1, 0)));
         }
     }
 

@@ -94,6 +94,7 @@ namespace Tests.Library
             Assert.Equal(Hex("62214101035000"), absolute.getData());
             Assert.Equal(49500, new TimeEnhancedFormat(13, 45, 0, false).getTotalSeconds());
             Assert.Equal(3600, new TimeEnhancedFormat(new TimeRelativeFormat(11, TimeRelativeFormat.REALATIVE_TYPE_MINUTES_5), true).getTotalSeconds());
+            Assert.Equal(336, new TimeEnhancedFormat(new TimeRelativeFormat(14, TimeRelativeFormat.REALATIVE_TYPE_DAY), false).getHours());
             SmsSubmit submit = new SmsSubmit(null, false, false, false);
             submit.setDestinationAddress("1");
             submit.setValidityPeriod(absolute);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using Jalterex;
 using Jalterex.Collections;
 using Jalterex.FilterChain;
@@ -23,12 +24,15 @@ namespace Tests.Library
             Assert.Equal("[1, 8]", range.Union(new Range<int>(5, 8)).ToString());
             Assert.Null(range.Union(new Range<int>(6, 8)));
             Assert.Null(range.Complement(new Range<int>(4, 9)));
+            Assert.Equal("[1, 3]", new Range<int>(1, 10).Complement(new Range<int>(3, 5)).ToString());
             Assert.Equal(new Range<int>(1, 5), new Range<int>(1, 5));
+            Assert.Contains(new Range<int, string>(1, 5), new HashSet<Range<int, string>> { new Range<int, string>(1, 5) });
         }
 
         private class Item
         {
             public int Size { get; set; }
+            public string Name { get; set; }
         }
 
         [Fact]
@@ -38,6 +42,9 @@ namespace Tests.Library
             List<Item> items = new List<Item> { new Item { Size = 2 }, new Item { Size = 9 }, new Item { Size = 5 } };
             items.Sort(new PropertyComparer<Item>(size, ListSortDirection.Descending));
             Assert.Equal(new[] { 9, 5, 2 }, items.ConvertAll(i => i.Size));
+            items[1].Name = "b";
+            items.Sort(new PropertyComparer<Item>(TypeDescriptor.GetProperties(typeof(Item))["Name"], ListSortDirection.Ascending));
+            Assert.Equal(new string[] { null, null, "b" }, items.ConvertAll(i => i.Name));
         }
 
         [Fact]
@@ -48,6 +55,8 @@ namespace Tests.Library
             Assert.Equal(1, ignoringCase.IndexOf("BETA"));
             Assert.True(ignoringCase.Contains("alpha"));
             Assert.False(new StringCollectionInvariantCulture { "Alpha" }.Contains("alpha"));
+            ignoringCase.Remove("ALPHA");
+            Assert.Equal(new[] { "Beta" }, ignoringCase.Cast<string>());
         }
 
         [Fact]
@@ -99,6 +108,11 @@ namespace Tests.Library
             Assert.Equal("x12", pipeline.Execute("x"));
             Assert.Throws<ArgumentException>(() => pipeline.Register(new Plain()));
             Assert.Throws<ArgumentNullException>(() => pipeline.Execute(null));
+            Add again = new Add("3");
+            pipeline.Register(again);
+            Assert.Throws<ArgumentException>(() => pipeline.Register(again));
+            Assert.Throws<ArgumentException>(() => new FilterPipeline<string>().Register(again));
+            Assert.Equal("x123", pipeline.Execute("x"));
         }
 
         [Fact]

@@ -306,6 +306,9 @@ namespace Tests.Program
             Assert.True(parsed);
             Assert.Equal(15, profile.IO.Rows.Count);
             Assert.Equal(-3, ((Profile.IORow)profile.IO.Rows[14]).HighLevel);
+            reply = "P:IO:" + string.Concat(Enumerable.Repeat("1,2,-3,4,0,10,", 14)) + "1,2,-3,4,0," + Constants.ResponsePacketEndToken;
+            Assert.True(new ProfileParserIO().Fill(reply, profile, out parsed) && parsed);
+            Assert.Equal(15, profile.IO.Rows.Count);
             Assert.False(new ProfileParserIO().Fill("P:IO:1,2" + Constants.ResponsePacketEndToken, profile, out parsed) && parsed);
         }
     }

@@ -205,17 +205,21 @@ namespace Tests.Program
                 Thread.Sleep(50);
         }
 
-        /// <summary>Waits for the open or save file dialog, types the path in it and confirms.</summary>
+        /// <summary>
+        /// Waits for the open or save file dialog, types the path in it and confirms; returns when the
+        /// dialog closes or asks something (an existing file to be replaced).
+        /// </summary>
         public void ChooseFile(string path, string title)
         {
             Form dialog = WaitForForm(f => f.GetType().Name == "DialogForm" && f.Text == title);
-            Do(() =>
+            Button confirm = Do(() =>
             {
                 ComboBox name = All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
                 name.Text = path;
-                All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+                return All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save");
             });
-            for (int i = 0; i < 200 && Do(() => dialog.Visible); i++)
+            Press(confirm);
+            for (int i = 0; i < 200 && Do(() => dialog.Visible && !Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.GetType().Name == "MessageBoxForm")); i++)
                 Thread.Sleep(50);
         }
 

@@ -113,6 +113,14 @@ namespace Tests.Program
                     string differences;
                     Assert.True(reader.Profile.Equals_ShowsError(saved, out differences), differences);
                 }
+                // A file that another program holds cannot be written, and the user is told so.
+                using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    ui.Click("saveProfileToFileToolStripMenuItem");
+                    ui.ChooseFile(file, "Save profile to file");
+                    Assert.Contains("already exists", ui.CloseMessageBox());
+                    Assert.Contains(file, ui.CloseMessageBox());
+                }
             }
         }
 
@@ -128,6 +136,14 @@ namespace Tests.Program
                 Assert.Equal("File " + Path.GetFileName(file) + " is not a profile.", ui.CloseMessageBox());
                 ui.WaitUntil(() => "kept".Equals(ShownProfile(ui).Gsm.Rows[0]["Gsm"]));
                 Assert.Equal(ProfileSourceType.File, ui.Do(() => ui.Field<ProfileInfoPanelUserControl>("profileInfoPanelUserControl").Source));
+                // A file that another program holds cannot be read: that is reported too.
+                using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    ui.Click("loadProfileFromFileToolStripMenuItem");
+                    ui.ChooseFile(file, "Load profile from file");
+                    Assert.Contains(file, ui.CloseMessageBox());
+                }
+                ui.WaitUntil(() => "kept".Equals(ShownProfile(ui).Gsm.Rows[0]["Gsm"]));
             }
         }
 

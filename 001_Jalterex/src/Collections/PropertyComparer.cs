@@ -51,6 +51,10 @@ namespace Jalterex.Collections
             // 0, and the rest fall back to a culture-sensitive comparison of their ToString text.
             int result;
 
+            // A null value sorts before any other, and two nulls are equal.
+            if( xValue == null || yValue == null )
+                return ( xValue == null ? 0 : 1 ) - ( yValue == null ? 0 : 1 );
+
             // If values implement IComparable
             if( xValue is IComparable )
             {

@@ -191,7 +191,7 @@ namespace Jalterex.Collections
             {
                 T lower;
 
-                if (LowerBound.CompareTo(value.LowerBound) > 0 && LowerBound.CompareTo(value.UpperBound) < 0)
+                if (LowerBound.CompareTo(value.LowerBound) >= 0 && LowerBound.CompareTo(value.UpperBound) < 0)
                 {
                     lower = value.UpperBound;
                 }
@@ -200,7 +200,7 @@ namespace Jalterex.Collections
                     lower = LowerBound;
                 }
 
-                if (UpperBound.CompareTo(value.LowerBound) > 0 && UpperBound.CompareTo(value.UpperBound) < 0)
+                if (UpperBound.CompareTo(value.LowerBound) > 0 && LowerBound.CompareTo(value.LowerBound) < 0)
                 {
                     return new Range<T>(lower, value.LowerBound);
                 }
@@ -279,7 +279,7 @@ namespace Jalterex.Collections
 
         public override int GetHashCode()
         {
-            return LowerBound.GetHashCode() ^ UpperBound.GetHashCode() ^ Value.GetHashCode();
+            return LowerBound.GetHashCode() ^ UpperBound.GetHashCode() ^ (Value == null ? 0 : Value.GetHashCode());
         }
     }
 }

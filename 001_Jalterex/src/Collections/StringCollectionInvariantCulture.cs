@@ -138,9 +138,14 @@ namespace Jalterex.Collections
 			_collection.Insert(index, value);
 		}
 
+		/// <summary>
+		/// Removes the first match by _comparer, as IndexOf finds it.
+		/// </summary>
 		public void Remove(string value)
 		{
-			_collection.Remove(value);
+			int index = IndexOf(value);
+			if (index >= 0)
+				_collection.RemoveAt(index);
 		}
 
 		public void RemoveAt(int index)

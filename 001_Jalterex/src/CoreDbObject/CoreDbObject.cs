@@ -64,7 +64,8 @@ namespace Jalterex.CoreDbObject
 
 			_outerTransaction = outerTransaction;
 			// The handler clears the reference when the transaction is disposed, so the object
-			// stops using it afterwards.
+			// stops using it afterwards. It is subscribed once however often the object is added.
+			_outerTransaction.Disposing -= DisposingTransactionHandler;
 			_outerTransaction.Disposing += DisposingTransactionHandler;
 		}
 

@@ -4,6 +4,11 @@ namespace Jalterex.FilterChain
     {
         FilterBase< T > _next = null;
 
+        /// <summary>
+        /// The chain is linked through the filters themselves, so a filter joins one chain once.
+        /// </summary>
+        internal bool _registered = false;
+
         public abstract T Execute( T input );
 
         /// <summary>

@@ -33,6 +33,10 @@ namespace Jalterex.FilterChain
 
             if( filterBaseInput == null )
                 throw new ArgumentException( "FilterPipeline.Register(IFilter<T>) requires FilterBase descendant." );
+
+            if( filterBaseInput._registered )
+                throw new ArgumentException( "FilterPipeline.Register(IFilter<T>) requires a filter that is in no chain yet." );
+            filterBaseInput._registered = true;
             
             if( _root == null )
             {

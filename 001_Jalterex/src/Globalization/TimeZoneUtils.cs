@@ -45,11 +45,10 @@ namespace Jalterex.Globalization
 
             DateTime dtFrom = targetDateFrom;
             DateTime dtTo;
-            // When the range crosses a target-zone midnight, the first piece ends at midnight plus
-            // timeSpan; otherwise the single piece is the whole range.
-            if (targetDateTo.Date > targetDateFrom.Date)
-                dtTo = targetDateFrom.Date.Add(timeSpan);
-            else
+            // The first piece ends at the first multiple of timeSpan after the start day's midnight
+            // that lies past the start, or at the end of the range when that comes first.
+            dtTo = targetDateFrom.Date.AddTicks(((targetDateFrom - targetDateFrom.Date).Ticks / timeSpan.Ticks + 1) * timeSpan.Ticks);
+            if (dtTo > targetDateTo)
                 dtTo = targetDateTo;
 
             // The loop stops when pieces stop advancing, so a range with from >= to produces an
@@ -139,10 +138,10 @@ namespace Jalterex.Globalization
         {
             TimeZoneInfo originalTimeZone = new TimeZoneInfo(TimeZone.CurrentTimeZone.StandardName);
             List<KeyValuePair<DateTime, DateTime>> result = new List<KeyValuePair<DateTime, DateTime>>();
-            // Here the sign is reversed compared with SplitToIntervalsFromTimeSpan: target minus
-            // host.
-            TimeSpan originalOffset = GetUtcOffset(originalTimeZone, currentDateFrom) - GetUtcOffsetFromUtcTime(targetTimeZone, currentDateFrom.ToUniversalTime());
-            TimeSpan originalOffsetTo = GetUtcOffset(originalTimeZone, currentDateTo) - GetUtcOffsetFromUtcTime(targetTimeZone, currentDateTo.ToUniversalTime());
+            // As in SplitToIntervalsFromTimeSpan, the shift from host local time to target local
+            // time is target minus host.
+            TimeSpan originalOffset = GetUtcOffsetFromUtcTime(targetTimeZone, currentDateFrom.ToUniversalTime()) - GetUtcOffset(originalTimeZone, currentDateFrom);
+            TimeSpan originalOffsetTo = GetUtcOffsetFromUtcTime(targetTimeZone, currentDateTo.ToUniversalTime()) - GetUtcOffset(originalTimeZone, currentDateTo);
 
             DateTime currentDateFromLocal = currentDateFrom + originalOffset;
             DateTime currentDateToLocal = currentDateTo + originalOffsetTo;

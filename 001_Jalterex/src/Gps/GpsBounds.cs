@@ -83,8 +83,10 @@ namespace Jalterex.Gps
             if (locationList == null)
                 throw new ArgumentNullException("locationList");
             IEnumerator<IGpsLocation> enumerator = locationList.GetEnumerator();
-            // Returns null for an empty sequence.
-            if (!enumerator.MoveNext())
+            // Returns null for an empty sequence. Each enumerator is disposed when done with.
+            bool empty = !enumerator.MoveNext();
+            enumerator.Dispose();
+            if (empty)
                 return null; //list is empty. Cannot compute bounds
             // Start values: north at the lowest latitude, west at the highest longitude, so the
             // first point overwrites all four. Example: points (10,5) and (20,-3) give NW (20,-3)
@@ -103,6 +105,7 @@ namespace Jalterex.Gps
                 bounds.SouthEast.Lat = Math.Min(bounds.SouthEast.Lat, location.Lat);
                 bounds.SouthEast.Long = Math.Max(bounds.SouthEast.Long, location.Long);
             }
+            enumerator.Dispose();
 
             return bounds;
         }

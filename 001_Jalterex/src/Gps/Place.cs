@@ -273,6 +273,12 @@ namespace Jalterex.Gps
 
                             foreach( PlaceField placeField in fields )
                             {
+                                // A field skipped for having no parent adds no delimiter either.
+                                if( printWithParentName && ( placeField.Parent == null ) )
+                                {
+                                    continue;
+                                }
+
                                 if( sb.Length > 0 )
                                 {
                                     sb.Append( toStringDelimiter );
@@ -339,6 +345,11 @@ namespace Jalterex.Gps
             bool printDistance = false;
             if( format.Contains( "|" ) )
             {
+                if( format.EndsWith( ":" + distanceMark ) )
+                {
+                    printDistance = true;
+                    format = format.TrimEnd( new char[] { ':', 'd' } );
+                }
                 formats = format.Split( new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries );
             }
             else if( format.Contains( "~" ) )
@@ -420,7 +431,8 @@ namespace Jalterex.Gps
                     break;
                 }
             }
-            if( printDistance )
+            // No entry chosen gives empty text, with no distance mark for a type to be read from.
+            if( printDistance && ( pFormat.Length > 0 ) )
             {
                 pFormat += ":" + distanceMark;
             }
@@ -484,7 +496,7 @@ namespace Jalterex.Gps
         }
 
         /// <summary>
-        /// "&amp;4", "4&amp;2" and "4" all give 4. int.Parse throws on non-numeric text, so -1 is
+        /// "&amp;4", "&amp;4&amp;2", "4&amp;2" and "4" all give 4. int.Parse throws on non-numeric text, so -1 is
         /// never returned.
         /// </summary>
         private static int typeFromFormatingString( string formatedTypeString )
@@ -492,7 +504,8 @@ namespace Jalterex.Gps
             int type = -1;
             if( formatedTypeString.StartsWith( "&" ) )
             {
-                type = int.Parse( formatedTypeString.TrimStart( new char[] { '&' } ), NumberStyles.Integer, CultureInfo.InvariantCulture );
+                // What follows the parent-name flag may carry a parent condition too, e.g. "&4&2".
+                type = typeFromFormatingString( formatedTypeString.TrimStart( new char[] { '&' } ) );
             }
             else if( formatedTypeString.Contains( "&" ) )
             {

@@ -8,11 +8,14 @@ namespace Jalterex.Json
 	/// </summary>
 	public sealed class JsonObject : JsonValue
 	{
-		private Dictionary<JsonString, JsonValue> _paireDict = new Dictionary<JsonString, JsonValue>();
+		/// <summary>
+		/// Keyed by name, so a name added twice throws.
+		/// </summary>
+		private Dictionary<string, JsonValue> _paireDict = new Dictionary<string, JsonValue>();
 
 		public void Add(string name, JsonValue value)
 		{
-			_paireDict.Add(new JsonString(name), value);
+			_paireDict.Add(name, value);
 		}
 
 		public void Add(string name, string value)
@@ -40,11 +43,11 @@ namespace Jalterex.Json
 			bool isFirst = true;
 			// A comma goes before every pair except the first, so an empty object writes "{}".
 			writer.Write("{");
-			foreach( KeyValuePair<JsonString, JsonValue> pair in _paireDict )
+			foreach( KeyValuePair<string, JsonValue> pair in _paireDict )
 			{
 				if ( !isFirst )
 					writer.Write(",");
-				pair.Key.Save(writer);
+				new JsonString(pair.Key).Save(writer);
 				writer.Write(":");
 				pair.Value.Save(writer);
 				isFirst = false;

@@ -25,8 +25,8 @@ namespace Jalterex.Json
 			List<string> escaped = new List<string>();
 			foreach (char c in chars)
 			{
-				// Backslash, quote and slash get a backslash before them, and the listed control
-				// characters get their short escapes.
+				// Backslash, quote and slash get a backslash before them, the listed control
+				// characters get their short escapes, and the other control characters \u escapes.
 				if (c == '\b') escaped.Add(@"\b");
 				else if (c == '\t') escaped.Add(@"\t");
 				else if (c == '\n') escaped.Add(@"\n");
@@ -36,6 +36,7 @@ namespace Jalterex.Json
 				else if (c == '/') escaped.Add(@"\" + c);
 				else if (c == '\\') escaped.Add(@"\" + c);
 				else if (c > 0x1F) escaped.Add(c.ToString());
+				else escaped.Add(@"\u" + ((int)c).ToString("x4"));
 			}
 
 			return "\"" + string.Join("", escaped.ToArray()) + "\"";

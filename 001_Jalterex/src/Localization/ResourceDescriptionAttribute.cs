@@ -33,9 +33,8 @@ namespace Jalterex.Localization
                     // The assembly must keep its resources under
                     // "<AssemblyName>.<ResourceBaseName>".
                     ResourceManager resourceManager = new ResourceManager(typeAssembly.GetName().Name + "." + resourceBaseName, typeAssembly);
-                    // The key is replaced by the resource text; a missing entry gives null rather
-                    // than the original key.
-                    DescriptionValue = resourceManager.GetString(base.DescriptionValue);
+                    // The key is replaced by the resource text; a missing entry keeps the key.
+                    DescriptionValue = resourceManager.GetString(base.DescriptionValue) ?? base.DescriptionValue;
                 }
                 return base.Description;
             }

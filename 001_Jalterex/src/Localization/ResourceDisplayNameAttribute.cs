@@ -31,9 +31,9 @@ namespace Jalterex.Localization
                     // The resource name is the assembly's simple name plus ResourceBaseName, e.g.
                     // "MyLib.Properties.Resources".
                     ResourceManager manager = new ResourceManager(assembly.GetName().Name + "." + resourceBaseName, assembly);
-                    // The displayName given to the constructor is used as the resource key.
-                    // GetString returns null for a missing key.
-                    DisplayNameValue = manager.GetString(DisplayNameValue);
+                    // The displayName given to the constructor is used as the resource key. A
+                    // missing key keeps the key as the name.
+                    DisplayNameValue = manager.GetString(DisplayNameValue) ?? DisplayNameValue;
                 }
 
                 return base.DisplayName;

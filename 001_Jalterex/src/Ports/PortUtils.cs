@@ -43,8 +43,10 @@ namespace Jalterex.Ports
         }
         private static int COMPortComparator(string portName1, string portName2)
         {
-            int port1 = int.Parse(portRegex.Match(portName1).Groups["portNr"].Value);
-            int port2 = int.Parse(portRegex.Match(portName2).Groups["portNr"].Value);
+            int port1, port2;
+            // A name without COM<digits>, such as a virtual port pair's, counts as port 0.
+            int.TryParse(portRegex.Match(portName1).Groups["portNr"].Value, out port1);
+            int.TryParse(portRegex.Match(portName2).Groups["portNr"].Value, out port2);
             // Numeric order: COM2 sorts before COM10, where a string sort would put COM10 first.
             return port1 - port2;
         }
@@ -63,8 +65,8 @@ namespace Jalterex.Ports
             // class; the same port can appear in both lists.
             Setupapi.EnumerateCOMPorts(comPorts, DeviceClass.COMPORT);
             Setupapi.EnumerateCOMPorts(comPorts, DeviceClass.USB_DEVICE);
-            // The comparer parses the number from each name, so a PortName without COM<digits>
-            // makes sorting throw.
+            // The comparer parses the number from each name; a PortName without COM<digits> sorts
+            // first.
             comPorts.Sort(new PortComparer());
 
             return comPorts;
@@ -277,10 +279,9 @@ namespace Jalterex.Ports
                                 byte[] propertyBuffer = new byte[16];
                                 bool propertyRead = Setupapi.SetupDiGetDeviceRegistryProperty(hDevInfoSet, ref devInfo, SPDRP_LEGACYBUSTYPE, out regDataType, propertyBuffer, propertyBufferSize, out requiredSize);
 
-                                // A port is listed only when the bus type property type is
-                                // REG_DWORD; when the read fails, its low byte is not used and the
-                                // type becomes undefined.
-                                if (regDataType == REG_DWORD)
+                                // A port is listed when the bus type property is a REG_DWORD, or
+                                // with an undefined type when the device has no such property.
+                                if (!propertyRead || regDataType == REG_DWORD)
                                 {
                                     comPorts.Add(new KeyValuePair<string, InterfaceType>(propertyValueBuffer.ToString(),
                                         propertyRead ? (InterfaceType)(propertyBuffer[0]) : InterfaceType.InterfaceTypeUndefined));

@@ -29,8 +29,9 @@ namespace Jalterex.ScopedStorage
 		public Object this[String key]
 		{
 			// A missing key reads as null, so an absent key and a stored null look the same.
-			get { return storage.ContainsKey(key) ? storage[key] : null; }
-			set { storage[key] = value; }
+			// Instances on several threads share the dictionary, so each access takes its lock.
+			get { lock (storage) { return storage.ContainsKey(key) ? storage[key] : null; } }
+			set { lock (storage) { storage[key] = value; } }
 		}
 		#endregion
 

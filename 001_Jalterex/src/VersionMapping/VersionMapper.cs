@@ -67,6 +67,7 @@ namespace Jalterex.VersionMapping
                             fileSystemWatcher.Path = Path.GetDirectoryName( mappingFile );
                             fileSystemWatcher.Filter = Path.GetFileName( mappingFile );
                             fileSystemWatcher.NotifyFilter = NotifyFilters.LastWrite;
+                            fileSystemWatcher.Changed -= new FileSystemEventHandler( fileSystemWatcher_Changed );
                             fileSystemWatcher.Changed += new FileSystemEventHandler( fileSystemWatcher_Changed );
                             fileSystemWatcher.EnableRaisingEvents = true;
                         }
@@ -83,10 +84,18 @@ namespace Jalterex.VersionMapping
             if( e.ChangeType == WatcherChangeTypes.Changed )
             {
                 if( LogManager.GetLogger().IsDebugEnabled )LogManager.GetLogger().Debug(  string.Format( "File {0} has changed.", e.FullPath ) );
-                // Reloads under the same lock as the first load.
+                // Reloads under the same lock as the first load. A file that does not load yet, for
+                // example one still being written, keeps the old mapping until its next change.
                 lock( _lock )
                 {
-                    versionMapping = loadMapping();
+                    try
+                    {
+                        versionMapping = loadMapping();
+                    }
+                    catch( Exception ex )
+                    {
+                        LogManager.GetLogger().Error( string.Format( "Loading mapping from {0} failed.", e.FullPath ), ex );
+                    }
                 }
             }
         }

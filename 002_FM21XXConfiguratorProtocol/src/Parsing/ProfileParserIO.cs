@@ -35,9 +35,9 @@ namespace FM21XXConfigurator.Protocol.Parsing
             {
                 ((Profile.IODataTable)profile.IO).Clear();
                 // A match yields 90 fields, so index steps by 6 over 15 records. The comma the
-                // pattern allows after the last record is dropped, so index+5 stays in range.
-                var ioArray = match.Groups["data"].Value.TrimEnd(',').Split(new[] {','});
-                for (var index = 0; index < ioArray.Length; index += 6)
+                // pattern allows after the last record adds an empty 91st field, which is not read.
+                var ioArray = match.Groups["data"].Value.Split(new[] {','});
+                for (var index = 0; index + 5 < ioArray.Length; index += 6)
                 {
                     var ioRow = profile.IO.NewIORow();
                     ioRow.ProfileId = profile.CurrentProfileId;

@@ -70,6 +70,8 @@ namespace Jalterex.ModuleConfiguration.AT1000
 			// value must be a string in a form Version accepts, or the constructor or the cast
 			// throws.
 			Version version = new Version((string)profileSet.Tables["Parameters"].Rows[0]["Version"]);
+			if (version != expectingVersion)
+				throw new InvalidOperationException("Profile set version " + version.ToString() + " is not the expected " + expectingVersion.ToString());
 			// Returns null if the DataSet does not implement IProfileSet.
 			return profileSet as IProfileSet;
 		}
@@ -104,6 +106,10 @@ namespace Jalterex.ModuleConfiguration.AT1000
 
 				// get first attribute from type
 				VersionAttribute vc = (VersionAttribute)customAttributes[0];
+
+				// A set of another version is skipped.
+				if ( vc.Version != version )
+					continue;
 
 				// The first qualifying type in GetTypes order is used, and it needs a public
 				// parameterless constructor for CreateInstance.

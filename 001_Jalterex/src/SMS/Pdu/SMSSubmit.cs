@@ -81,6 +81,7 @@ namespace Jalterex.SMS.Pdu
             if (number == null)
             {
                 this.resieversPhoneNumber = null;
+                this.resieversPhoneNumberLength = 0;
             }
             else
             {
@@ -223,7 +224,8 @@ namespace Jalterex.SMS.Pdu
             data[size++] = this.resieversPhoneNumberType;
 
             // push number 
-            Array.Copy(this.resieversPhoneNumber, 0, data, size, addrbytes);
+            if (this.resieversPhoneNumber != null)
+                Array.Copy(this.resieversPhoneNumber, 0, data, size, addrbytes);
             size += addrbytes;
 
             data[size++] = this.TPProtocolIdentifier;

@@ -122,9 +122,9 @@ namespace Jalterex.SMS.Pdu.Times
             }
         }
 
-        public byte getHours()
+        public int getHours()
         {
-            return (byte) (getTotalSeconds() / 3600);
+            return getTotalSeconds() / 3600;
         }
 
         public byte getMinutes()
@@ -140,7 +140,7 @@ namespace Jalterex.SMS.Pdu.Times
         /// <summary>
         /// Builds a readable summary. Formats above 3 append nothing after the label.
         /// </summary>
-        public string toString()
+        public override string ToString()
         {
             byte[] data = getData();
             string ssm, result;
