@@ -273,13 +273,8 @@ namespace Jalterex.Gps
 
                             foreach( PlaceField placeField in fields )
                             {
-                                // A field skipped for having no parent adds no delimiter either.
-                                if( printWithParentName && ( placeField.Parent == null ) )
-                                {
-                                    continue;
-                                }
-
-                                if( sb.Length > 0 )
+                                // A field skipped below for having no parent adds no delimiter either.
+                                if( ( sb.Length > 0 ) && ( !printWithParentName || ( placeField.Parent != null ) ) )
                                 {
                                     sb.Append( toStringDelimiter );
                                 }
