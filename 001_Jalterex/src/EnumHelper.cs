@@ -134,7 +134,7 @@ namespace Jalterex
                 // without searching again.
                 if(EnumTypeValueNameCache[enumType].ContainsKey(value))
                 {
-                    if((string)EnumTypeValueNameCache[enumType][value] == null) //Enum not found - cached as null.
+                    if(EnumTypeValueNameCache[enumType][value] == null) //Enum not found - cached as null.
                         return false;
                     enumObject = Enum.Parse(enumType, EnumTypeValueNameCache[enumType][value]);
                     return true;

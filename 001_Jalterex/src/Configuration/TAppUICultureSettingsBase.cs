@@ -59,7 +59,7 @@ namespace Jalterex.Configuration
 			}
 			set
 			{
-				this["UICulture"] = (string)value;
+				this["UICulture"] = value;
 			}
 		}
 	}

@@ -88,13 +88,7 @@ namespace Jalterex.CoreDbObject
                     // The connection is disposed only on an explicit Dispose of an owned
                     // connection. From the finalizer it is left alone, since it may already have
                     // been finalized.
-                    bool fCondition = true;
-                    if (disposing)
-                    {
-                        // Dispose managed resources.
-                        fCondition = !_disposable;
-                    }
-                    if (!fCondition)
+                    if (disposing && _disposable)
                     {
                         _connection.Dispose();
                     }

@@ -61,8 +61,7 @@ namespace Jalterex.GeoJSON
 			get
 			{
 				// Each call returns a new array, so changing it leaves the collection unchanged.
-				IGeometryObj[] _membersArray = _geoList.ToArray();
-				return _membersArray;
+				return _geoList.ToArray();
 			}
 		}
 	}

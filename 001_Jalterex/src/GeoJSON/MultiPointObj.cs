@@ -34,7 +34,7 @@ namespace Jalterex.GeoJSON
             {
                 // Each location is wrapped in a new Point that holds it by reference. A null entry
                 // throws from the Point constructor.
-                _pointList.Add((IPoint)new Point(location));
+                _pointList.Add(new Point(location));
             }
         }
 

@@ -143,8 +143,8 @@ namespace Jalterex.Gps
             IPlaceFinder placeFinder = null;
             try
             {
-                System.Type distanceCalculatorType = System.Type.GetType("Jalterex.MapCenterReverseGeocoding.MapCenterPlaceFinder,MapCenterReverseGeocoding");
-                System.Reflection.ConstructorInfo cor = distanceCalculatorType.GetConstructor(new System.Type[0]);
+                System.Type mapCenterType = System.Type.GetType("Jalterex.MapCenterReverseGeocoding.MapCenterPlaceFinder,MapCenterReverseGeocoding");
+                System.Reflection.ConstructorInfo cor = mapCenterType.GetConstructor(new System.Type[0]);
                 placeFinder = (IPlaceFinder)cor.Invoke(new object[0]);
             }
             catch (System.Exception ex)
@@ -163,8 +163,8 @@ namespace Jalterex.Gps
             IPlaceFinder placeFinder = null;
             try
             {
-                System.Type distanceCalculatorType = System.Type.GetType("Jalterex.OsmReverseGeocoding.OsmPlaceFinder,OsmReverseGeocoding");
-                System.Reflection.ConstructorInfo cor = distanceCalculatorType.GetConstructor(new System.Type[0]);
+                System.Type osmType = System.Type.GetType("Jalterex.OsmReverseGeocoding.OsmPlaceFinder,OsmReverseGeocoding");
+                System.Reflection.ConstructorInfo cor = osmType.GetConstructor(new System.Type[0]);
                 placeFinder = (IPlaceFinder)cor.Invoke(new object[0]);
             }
             catch (System.Exception ex)

@@ -269,7 +269,7 @@ namespace Jalterex.Ports
                             UInt32 pType;
 
                             // query port name value. "PortName"
-                            if (Setupapi.RegQueryValueEx(hDeviceRegistryKey, "PortName", 0, out pType, propertyValueBuffer, ref lpcbData) == ERROR_SUCCESS && pType == 1/*REG_SZ*/)
+                            if (Setupapi.RegQueryValueEx(hDeviceRegistryKey, "PortName", 0, out pType, propertyValueBuffer, ref lpcbData) == ERROR_SUCCESS && pType == REG_SZ)
                             {
                                 UInt32 regDataType;
                                 UInt32 requiredSize = 0;
@@ -336,7 +336,7 @@ namespace Jalterex.Ports
                         UInt32 pType;
 
                         // query port name value. "PortName"
-                        if (Setupapi.RegQueryValueEx(hDeviceRegistryKey, "PortName", 0, out pType, propertyValueBuffer, ref lpcbData) == ERROR_SUCCESS && pType == 1 /*REG_SZ*/)
+                        if (Setupapi.RegQueryValueEx(hDeviceRegistryKey, "PortName", 0, out pType, propertyValueBuffer, ref lpcbData) == ERROR_SUCCESS && pType == REG_SZ)
                             portNames.Add(propertyValueBuffer.ToString());
 
                         //Close the key.
@@ -377,9 +377,9 @@ namespace Jalterex.Ports
                     UInt32 reqSize = 0;
                     if (Setupapi.SetupDiGetDeviceInstanceId(hDevInfoSet, ref devInfo, builder, requiredSize, out reqSize))
                     {
-                        string devIsn = builder.ToString();
+                        string deviceInstanceId = builder.ToString();
                         // The instance id is compared exactly, with case, to deviceId.
-                        if (devIsn.Equals(deviceId))
+                        if (deviceInstanceId.Equals(deviceId))
                         {
                             // Get device registry key
                             IntPtr hDeviceRegistryKey = Setupapi.SetupDiOpenDevRegKey(hDevInfoSet, ref devInfo, DICS_FLAG_GLOBAL,
@@ -392,7 +392,7 @@ namespace Jalterex.Ports
                                 string portName = string.Empty;
 
                                 // Query port name value
-                                if (Setupapi.RegQueryValueEx(hDeviceRegistryKey, "PortName", 0, out pType, propertyValueBuffer, ref lpcbData) == ERROR_SUCCESS && pType == 1/*string*/)
+                                if (Setupapi.RegQueryValueEx(hDeviceRegistryKey, "PortName", 0, out pType, propertyValueBuffer, ref lpcbData) == ERROR_SUCCESS && pType == REG_SZ)
                                 {
                                     portName = propertyValueBuffer.ToString();
                                 }

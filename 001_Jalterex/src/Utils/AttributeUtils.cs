@@ -33,8 +33,6 @@ namespace Jalterex.Utils
 
             Type inh = type;
             List<Object> attributes;
-            
-            Object o;
 
             do
             {
@@ -43,7 +41,7 @@ namespace Jalterex.Utils
                 // Each level is queried with inherit set to true. An inheritable attribute
                 // declared on a base type is therefore listed under every derived level too.
                 foreach (Object customAttribute in inh.GetCustomAttributes(tAttributeType, true))
-                    attributes.Add(o = customAttribute);
+                    attributes.Add(customAttribute);
 
                 if (attributes.Count > 0)
                     customAttributes[inh] = attributes;
@@ -59,7 +57,7 @@ namespace Jalterex.Utils
                 attributes = new List<Object>();
 
                 foreach (Object customAttribute in interfaceType.GetCustomAttributes(tAttributeType, true))
-                    attributes.Add(o = customAttribute);
+                    attributes.Add(customAttribute);
 
                 if (attributes.Count > 0)
                     customAttributes[interfaceType] = attributes;

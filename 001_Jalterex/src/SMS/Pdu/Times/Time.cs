@@ -10,10 +10,10 @@ namespace Jalterex.SMS.Pdu.Times
         /// <summary>
         /// Validity-period format codes, already shifted into bits 4 and 3 of the first octet.
         /// </summary>
-        protected const byte VP_field_not_present = (byte)(0x00);
-        protected const byte VP_field_present_relative_format = (byte)(0x10);
-        protected const byte VP_field_present_enhanced_format = (byte)(0x08);
-        protected const byte VP_field_present_absolute_format = (byte)(0x18);
+        protected const byte VP_field_not_present = 0x00;
+        protected const byte VP_field_present_relative_format = 0x10;
+        protected const byte VP_field_present_enhanced_format = 0x08;
+        protected const byte VP_field_present_absolute_format = 0x18;
 
         /**
 		 * 

@@ -12,7 +12,7 @@ namespace Jalterex.SMS.Pdu.Times
         /// </summary>
         /// <param name="singleShotSM">the single shot flag</param>
         public TimeEnhancedFormat(bool singleShotSM)
-            : base(new byte[] { (byte) (singleShotSM ? 0x40 : 0), 0, 0, 0, 0, 0, 0 }, 8)
+            : base(new byte[] { (byte) (singleShotSM ? 0x40 : 0), 0, 0, 0, 0, 0, 0 }, VP_field_present_enhanced_format)
         {
         }
 
@@ -22,7 +22,7 @@ namespace Jalterex.SMS.Pdu.Times
         /// <param name="seconds">the validity-period in seconds, period up to 255 seconds</param>
         /// <param name="singleShotSM">the single shot flag</param>
         public TimeEnhancedFormat(byte seconds, bool singleShotSM)
-            : base(new byte[] { (byte) (singleShotSM ? 0x42 : 0x2), seconds, 0, 0, 0, 0, 0 }, 8)
+            : base(new byte[] { (byte) (singleShotSM ? 0x42 : 0x2), seconds, 0, 0, 0, 0, 0 }, VP_field_present_enhanced_format)
         {
         }
 
@@ -33,7 +33,7 @@ namespace Jalterex.SMS.Pdu.Times
         /// <param name="type">the type of the relative validity-period</param>
         /// <param name="singleShotSM">the single shot flag</param>
         public TimeEnhancedFormat(byte time, byte type, bool singleShotSM)
-            : base(null, 8)
+            : base(null, VP_field_present_enhanced_format)
         {
             // A base constructor call cannot run statements, so the range check in
             // TimeRelativeFormat runs here and the data is set afterwards.
@@ -50,7 +50,7 @@ namespace Jalterex.SMS.Pdu.Times
         /// <param name="relativeFormat">the relative validity-period</param>
         /// <param name="singleShotSM">the single shot flag</param>
         public TimeEnhancedFormat(TimeRelativeFormat relativeFormat, bool singleShotSM)
-            : base(new byte[] { (byte) (singleShotSM ? 0x41 : 0x1), relativeFormat.getData()[0], 0, 0, 0, 0, 0 }, 8)
+            : base(new byte[] { (byte) (singleShotSM ? 0x41 : 0x1), relativeFormat.getData()[0], 0, 0, 0, 0, 0 }, VP_field_present_enhanced_format)
         {
         }
 
@@ -62,7 +62,7 @@ namespace Jalterex.SMS.Pdu.Times
         /// <param name="seconds">the seconds of the absolut validity-period</param>
         /// <param name="singleShotSM">the single shot flag</param>
         public TimeEnhancedFormat(byte hours, byte minutes, byte seconds, bool singleShotSM)
-            : base(null, 8)
+            : base(null, VP_field_present_enhanced_format)
         {
             if ((hours & 0xFF) > 23) throw new ArgumentOutOfRangeException("illegal hours");
             if ((minutes & 0xFF) > 59) throw new ArgumentOutOfRangeException("illegal minutes");
@@ -81,12 +81,12 @@ namespace Jalterex.SMS.Pdu.Times
         }
 
         public TimeEnhancedFormat(byte[] data)
-            : base(data, 8)
+            : base(data, VP_field_present_enhanced_format)
         {
         }
 
         public TimeEnhancedFormat(TimeEnhancedFormat time)
-            : base(time.getData(), 8)
+            : base(time.getData(), VP_field_present_enhanced_format)
         {
         }
 

@@ -6,7 +6,7 @@ namespace Jalterex.SMS.Pdu.Times
     public class TimeNotPresent : Time
     {
         public TimeNotPresent()
-            : base(null, 0)
+            : base(null, VP_field_not_present)
         {
         }
 

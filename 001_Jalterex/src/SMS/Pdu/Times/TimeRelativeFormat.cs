@@ -8,13 +8,13 @@ namespace Jalterex.SMS.Pdu.Times
     /// </summary>
     public class TimeRelativeFormat : Time
     {
-        public const byte REALATIVE_TYPE_MINUTES_5 = (byte) 1;
-        public const byte REALATIVE_TYPE_MINUTES_30 = (byte) 2;
-        public const byte REALATIVE_TYPE_DAY = (byte) 3;
-        public const byte REALATIVE_TYPE_WEEK = (byte) 4;
+        public const byte REALATIVE_TYPE_MINUTES_5 = 1;
+        public const byte REALATIVE_TYPE_MINUTES_30 = 2;
+        public const byte REALATIVE_TYPE_DAY = 3;
+        public const byte REALATIVE_TYPE_WEEK = 4;
 
         public TimeRelativeFormat(byte time, byte type)
-            : base(null, 16)
+            : base(null, VP_field_present_relative_format)
         {
             byte[] relativeFormatData = null;
             // The byte equals time and lasts (time+1)*5 minutes. So 0 means 5 minutes and 143
@@ -96,36 +96,36 @@ namespace Jalterex.SMS.Pdu.Times
             if (minutes / 5 + (minutes % 5 == 0 ? 0 : 1) < 144)
             {
                 return new TimeRelativeFormat((byte) (minutes / 5
-                        + (minutes % 5 == 0 ? 0 : 1) - 1), (byte) 1);
+                        + (minutes % 5 == 0 ? 0 : 1) - 1), REALATIVE_TYPE_MINUTES_5);
             }
             else if (minutes / 30 + (minutes % 30 == 0 ? 0 : 1) < 47)
             {
                 return new TimeRelativeFormat((byte) (minutes / 30
-                        + (minutes % 30 == 0 ? 0 : 1)), (byte) 2);
+                        + (minutes % 30 == 0 ? 0 : 1)), REALATIVE_TYPE_MINUTES_30);
             }
             else if (minutes / 1440 + (minutes % 1440 == 0 ? 0 : 1) < 28)
             {
                 return new TimeRelativeFormat((byte) (minutes / 1440
-                        + (minutes % 1440 == 0 ? 0 : 1)), (byte) 3);
+                        + (minutes % 1440 == 0 ? 0 : 1)), REALATIVE_TYPE_DAY);
             }
             else if (minutes / 10080 + (minutes % 10080 == 0 ? 0 : 1) < 58)
             {
                 return new TimeRelativeFormat((byte) (minutes / 10080
-                        + (minutes % 10080 == 0 ? 0 : 1)), (byte) 4);
+                        + (minutes % 10080 == 0 ? 0 : 1)), REALATIVE_TYPE_WEEK);
             }
             else
             {
-                return new TimeRelativeFormat((byte) 57, (byte) 4);
+                return new TimeRelativeFormat((byte) 57, REALATIVE_TYPE_WEEK);
             }
         }
 
         public TimeRelativeFormat(byte[] data)
-            : base(data, 16)
+            : base(data, VP_field_present_relative_format)
         {
         }
 
         public TimeRelativeFormat(TimeRelativeFormat data)
-            : base(data.getData(), 16)
+            : base(data.getData(), VP_field_present_relative_format)
         {
         }
 
