@@ -33,7 +33,7 @@ namespace FM21XXConfigurator.Protocol.Parsing
 
             if (match.Success)
             {
-                ((Profile.IODataTable)profile.IO).Clear();
+                profile.IO.Clear();
                 // A match yields 90 fields, so index steps by 6 over 15 records. The comma the
                 // pattern allows after the last record adds an empty 91st field, which is not read.
                 var ioArray = match.Groups["data"].Value.Split(new[] {','});

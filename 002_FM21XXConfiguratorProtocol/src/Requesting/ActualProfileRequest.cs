@@ -10,8 +10,7 @@ namespace FM21XXConfigurator.Protocol.Requesting
             get
             {
                 // The ".info" command asks the device for its actual profile.
-                var request = String.Format(Globalization.FormatProvider, ".info{0}", Constants.RequestPacketEndToken);
-                return request;
+                return String.Format(Globalization.FormatProvider, ".info{0}", Constants.RequestPacketEndToken);
             }
         }
         #endregion

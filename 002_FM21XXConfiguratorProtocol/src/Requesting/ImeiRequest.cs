@@ -12,8 +12,7 @@ namespace FM21XXConfigurator.Protocol.Requesting
             {
                 // Asks the device for its IMEI. The packet is the text ".imei" followed by the end
                 // token.
-                var request = String.Format(Globalization.FormatProvider, ".imei{0}", Constants.RequestPacketEndToken);
-                return request;
+                return String.Format(Globalization.FormatProvider, ".imei{0}", Constants.RequestPacketEndToken);
             }
         }
         #endregion

@@ -10,8 +10,7 @@ namespace FM21XXConfigurator.Protocol.Requesting
             {
                 // Each call builds a new get_param command string ending with the request end
                 // token.
-                var request = String.Format(Globalization.FormatProvider, "S:get_param{0}", Constants.RequestPacketEndToken);
-                return request;
+                return String.Format(Globalization.FormatProvider, "S:get_param{0}", Constants.RequestPacketEndToken);
             }
         }
     }

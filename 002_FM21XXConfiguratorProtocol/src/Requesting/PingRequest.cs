@@ -10,8 +10,7 @@ namespace FM21XXConfigurator.Protocol.Requesting
             get
             {
                 // A ping is the ".id" command followed by the end token.
-                var request = String.Format(Globalization.FormatProvider, ".id{0}", Constants.RequestPacketEndToken);
-                return request;
+                return String.Format(Globalization.FormatProvider, ".id{0}", Constants.RequestPacketEndToken);
             }
         }
         #endregion

@@ -11,8 +11,7 @@ namespace FM21XXConfigurator.Protocol.Requesting
             get
             {
                 // Asks the device to reset. The packet is ".reset" followed by the end token.
-                var request = String.Format(Globalization.FormatProvider, ".reset{0}", Constants.RequestPacketEndToken);
-                return request;
+                return String.Format(Globalization.FormatProvider, ".reset{0}", Constants.RequestPacketEndToken);
             }
         }
         #endregion

@@ -11,8 +11,7 @@ namespace FM21XXConfigurator.Protocol.Requesting
             get
             {
                 // This command switches the device into UART boot mode.
-                var request = String.Format(Globalization.FormatProvider, ".run_uart_boot_mode{0}", Constants.RequestPacketEndToken);
-                return request;
+                return String.Format(Globalization.FormatProvider, ".run_uart_boot_mode{0}", Constants.RequestPacketEndToken);
             }
         }
         #endregion
