@@ -516,7 +516,7 @@ namespace FM21XXConfigurator
 			this.profileNo0ToolStripMenuItem.Name = "profileNo0ToolStripMenuItem";
 			this.profileNo0ToolStripMenuItem.Size = new System.Drawing.Size(157, 22);
 			this.profileNo0ToolStripMenuItem.Text = "Flash no. 0";
-			this.profileNo0ToolStripMenuItem.Click += new System.EventHandler(this.profileNo1ToolStripMenuItem_Click);
+			this.profileNo0ToolStripMenuItem.Click += new System.EventHandler(this.profileNo0ToolStripMenuItem_Click);
 			// 
 			// profileNo1ToolStripMenuItem1
 			// 
@@ -524,7 +524,7 @@ namespace FM21XXConfigurator
 			this.profileNo1ToolStripMenuItem1.ShortcutKeys = System.Windows.Forms.Keys.F1;
 			this.profileNo1ToolStripMenuItem1.Size = new System.Drawing.Size(157, 22);
 			this.profileNo1ToolStripMenuItem1.Text = "Flash no. 1";
-			this.profileNo1ToolStripMenuItem1.Click += new System.EventHandler(this.profileToolStripMenuItem1_Click);
+			this.profileNo1ToolStripMenuItem1.Click += new System.EventHandler(this.profileNo1ToolStripMenuItem1_Click);
 			// 
 			// saveProfile1ToFlashToolStripMenuItem
 			// 
@@ -1018,7 +1018,7 @@ namespace FM21XXConfigurator
 
 			profileInfoPanelUserControl.Profile = null;
 			ConfigControlManager.Instance.DropProfile();
-			((DataSet)_profile).RejectChanges();
+			_profile.RejectChanges();
 
 			using (FileDialog fileDialog = new OpenFileDialog())
 			{
@@ -1034,10 +1034,10 @@ namespace FM21XXConfigurator
 					{
 						using (ProfileReader profileReader = new ProfileReader())
 						{
-							ProfileReaderResult _readResult = profileReader.ReadFile(fileDialog.FileName);
-							string _fileName = Path.GetFileName(fileDialog.FileName);
+							ProfileReaderResult readResult = profileReader.ReadFile(fileDialog.FileName);
+							string fileName = Path.GetFileName(fileDialog.FileName);
 
-							switch (_readResult)
+							switch (readResult)
 							{
 								case ProfileReaderResult.Success:
 									// Copied so that _profile does not depend on the reader after
@@ -1049,13 +1049,13 @@ namespace FM21XXConfigurator
 									break;
 
 								case ProfileReaderResult.InvalidFile:
-									string fileNotRecognized = string.Format(CultureInfo.CurrentCulture, Properties.Resources.FileNotRecognized, _fileName);
+									string fileNotRecognized = string.Format(CultureInfo.CurrentCulture, Properties.Resources.FileNotRecognized, fileName);
 									RtlAwareMessageBox.Show(this, fileNotRecognized, Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 									RestoreProfileBackup();
 									break;
 
 								case ProfileReaderResult.ValidWithoutData:
-									string fileValidButNoData = string.Format(CultureInfo.CurrentCulture, Properties.Resources.FileValidButNoData, _fileName);
+									string fileValidButNoData = string.Format(CultureInfo.CurrentCulture, Properties.Resources.FileValidButNoData, fileName);
 									RtlAwareMessageBox.Show(this, fileValidButNoData, Properties.Resources.NoData, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 									RestoreProfileBackup();
 									break;
@@ -1096,7 +1096,7 @@ namespace FM21XXConfigurator
 
 			profileInfoPanelUserControl.Profile = null;
 			ConfigControlManager.Instance.DropProfile();
-			((DataSet)_profile).RejectChanges();
+			_profile.RejectChanges();
 
 			try
 			{
@@ -1110,9 +1110,9 @@ namespace FM21XXConfigurator
 						File.WriteAllBytes(Constants.DefaultProfilePath, Properties.Resources.default_config);
 					}
 
-					ProfileReaderResult _readResult = profileReader.ReadFile(Constants.DefaultProfilePath);
+					ProfileReaderResult readResult = profileReader.ReadFile(Constants.DefaultProfilePath);
 
-					switch (_readResult)
+					switch (readResult)
 					{
 						case ProfileReaderResult.Success:
 							// The first successful read is cached in _default with Gps[0] enabled.
@@ -1371,7 +1371,7 @@ namespace FM21XXConfigurator
 		/// <summary>
 		/// Handler of the Device menu item "Flash no. 0" (profileNo0ToolStripMenuItem).
 		/// </summary>
-		private void profileNo1ToolStripMenuItem_Click(object sender, EventArgs e)
+		private void profileNo0ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			ReadProfileInternal(0);
 		}
@@ -1379,7 +1379,7 @@ namespace FM21XXConfigurator
 		/// <summary>
 		/// Handler of the Device menu item "Flash no. 1" (profileNo1ToolStripMenuItem1).
 		/// </summary>
-		private void profileToolStripMenuItem1_Click(object sender, EventArgs e)
+		private void profileNo1ToolStripMenuItem1_Click(object sender, EventArgs e)
 		{
 			ReadProfileInternal(1);
 		}
@@ -1458,9 +1458,9 @@ namespace FM21XXConfigurator
 
 				if (_log.IsDebugEnabled) _log.DebugFormat("EXITING EVENT.ProfileSent() created timerCallBack");
 				
-				// Due time 500 ms, period -1 (Timeout.Infinite): ReadProfileForCompare runs once
-				// on a thread-pool thread.
-				timer.Change(500, -1);
+				// Due time 500 ms, period Timeout.Infinite: ReadProfileForCompare runs once on a
+				// thread-pool thread.
+				timer.Change(500, Timeout.Infinite);
 			}
 			else
 			{
