@@ -61,13 +61,13 @@ namespace FM21XXConfigurator.Configuration
             {
                 // Every FrameId from 1 to 5 must have a row; a missing one makes [0] throw.
                 DataRow dr = _profile.GeofenceFrame_Hlp.Select("FrameId=" + i)[0];
-                int curFrameEvems = Convert.ToInt16(dr["EnterEvent"].ToString()) +
+                int curFrameEvents = Convert.ToInt16(dr["EnterEvent"].ToString()) +
                                     Convert.ToInt16(dr["ExitEvent"].ToString());
                 // A frame with enter, exit or both enabled always costs 2 bytes, so each frame
                 // adds 0 or 2 and five frames add at most 10.
-                if (curFrameEvems > 0)
-                    curFrameEvems = 2;
-                counter += curFrameEvems;
+                if (curFrameEvents > 0)
+                    curFrameEvents = 2;
+                counter += curFrameEvents;
             }
 
             return counter;
