@@ -54,13 +54,11 @@ namespace Jalterex
             // Capacity is preset to the input count, so the result always has exactly one entry
             // per input item.
             List<TOutput> ret = new List<TOutput>(inCol.Count);
-            TOutput tInst = default(TOutput);
             foreach (TInput item in inCol)
             {
                 // Null items stay null in the output; an incompatible item throws and aborts the
                 // whole conversion.
-                tInst = Convert<TInput, TOutput>(item);
-                ret.Add(tInst);
+                ret.Add(Convert<TInput, TOutput>(item));
             }
             return ret;
         }
@@ -78,8 +76,7 @@ namespace Jalterex
                 throw new ArgumentNullException("value");
             // Enum.ToObject accepts an enum value or an integral value and keeps it even if no
             // named member matches.
-            object ret = Enum.ToObject(typeof(TEnum), value);
-            return (TEnum)ret;
+            return (TEnum)Enum.ToObject(typeof(TEnum), value);
         }
 
         /// <summary>

@@ -42,8 +42,7 @@ namespace Jalterex.GeoJSON
             get
             {
                 //[ IFeature, IFeature, ...]
-                IFeature[] features = _features.ToArray();
-                return features;
+                return _features.ToArray();
             }
         }
         public void AddFeature(IFeature f)

@@ -13,8 +13,7 @@ namespace Jalterex.Json
 
         public override void Save(TextWriter writer)
         {
-            string text = ToJsonString(_value);
-            writer.Write(text);
+            writer.Write(ToJsonString(_value));
         }
 
         public static string ToJsonString(bool value)

@@ -14,8 +14,7 @@ namespace Jalterex.Json
 
 		public override void Save(TextWriter writer)
 		{
-			string escaped = ToJsonString(_value);
-			writer.Write(escaped);
+			writer.Write(ToJsonString(_value));
 		}
 
 		public static string ToJsonString(string value)

@@ -84,16 +84,16 @@ namespace Jalterex.Localization
 			{
 				// Names are resolved with the current UI culture, and the culture argument is not
 				// used for lookup.
-				string _trueString = this.resourceManager.GetString("Boolean_True");
-				string _falseString = this.resourceManager.GetString("Boolean_False");
+				string trueString = this.resourceManager.GetString("Boolean_True");
+				string falseString = this.resourceManager.GetString("Boolean_False");
 
 				// The match is exact and case-sensitive. Text that matches neither string, or a
 				// missing resource, ends in the exception below.
-				if ( ((string)value).Equals(_trueString) )
+				if ( ((string)value).Equals(trueString) )
 				{ 
 					return true;
 				}
-				else if ( ((string)value).Equals(_falseString) )
+				else if ( ((string)value).Equals(falseString) )
 				{
 					return false;
 				}
@@ -149,8 +149,7 @@ namespace Jalterex.Localization
 		{
 			// true comes first, so it is listed first in the pick list.
 			bool[] values = new bool[] {true, false};
-			StandardValuesCollection list = new StandardValuesCollection(values);
-			return list;
+			return new StandardValuesCollection(values);
 		}
 		#endregion
 	}
